@@ -366,6 +366,13 @@ public class DataManager : MonoBehaviour
         LoadGiftConfig();
         
     }
+    // Scene that leaving a chapter loads: every chapter goes back through "Clear", which
+    // PanelLoading turns into GameState.ChooseRole for the role select that follows.
+    public string chapterIdToDesName(int chapterId)
+    {
+        return "Clear";
+    }
+
     /// <summary>
     /// 开发者人物解锁
     /// </summary>
@@ -430,7 +437,7 @@ public class DataManager : MonoBehaviour
             PlayerPrefs.SetInt("SavePetI" + i + "isTempUse", _savePets[i].isTempUse ? 1 : 0);
             for (int j = 0; j < _savePets[i].saveSkills.Length; j++)
             {
-                PlayerPrefs.SetInt("SavePetI" + i + "SaveSkillI" + j + "Level", _savePets[i].petStageI);
+                PlayerPrefs.SetInt("SavePetI" + i + "SaveSkillI" + j + "Level", _savePets[i].saveSkills[j].skillLevel);
             }
         }
         for (int i = 0; i < _saveHallows.Length; i++)

@@ -264,7 +264,7 @@ public class PanelPetUpdate : MonoBehaviour
 				{
 					// Only a result code of 1 applies the max-level change; any other result
 					// leaves the save untouched.
-					if ((int)payResult.code == 1)
+					if (payResult.code == PayResultCode.Success)
 					{
 						SoundManager.self.SetEffectAC(SoundManager.self.upgrade);
 						// The stage is captured before the change so MaxPetStar can animate from

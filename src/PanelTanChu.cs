@@ -58,14 +58,14 @@ public class PanelTanChu : MonoBehaviour {
             OnClickBack();
         });
         // The video reward callback is handled only while the pop-up is enabled.
-        ZALDATO.ZALDATOAds.THIS.acZALDATOVideoRewarded += HandleRewardFromZALDATO;
+        IMO.IMOAds.THIS.acIMOVideoRewarded += HandleRewardFromZALDATO;
     }
 
     void OnDisable() {
         if (Singleton<UIManager>.mInstance.PanelAction.Count >= 1) {
             Singleton<UIManager>.mInstance.PanelAction.RemoveAt(Singleton<UIManager>.mInstance.PanelAction.Count - 1);
         }
-        ZALDATO.ZALDATOAds.THIS.acZALDATOVideoRewarded -= HandleRewardFromZALDATO;
+        IMO.IMOAds.THIS.acIMOVideoRewarded -= HandleRewardFromZALDATO;
     }
 
     // Update is called once per frame
@@ -102,7 +102,7 @@ public class PanelTanChu : MonoBehaviour {
         if (buyKind == 2) {
             if (DataManager.Instance.curJinBiTanChuangVideoShowCnt < DataManager.Instance.JinBiTanChuangVideoShowCntConfig) {
                 Debug.LogError("ZALDATO-PanelTanChu-OnClickWatchVideo:____ID: -3 vs Action: GetVideoAward");
-                ZALDATO.ZALDATOAds.THIS.CallShowVideoReward(-3);
+                IMO.IMOAds.THIS.CallShowVideoReward(-3);
             }
             else {
                 DataManager.Instance.panelShowTips.ShowWordTips(LanguageManager.instance.GetString("DayCntNotEnough"));
@@ -111,7 +111,7 @@ public class PanelTanChu : MonoBehaviour {
         else if (buyKind == 1 || buyKind == 3 || buyKind == 4 || buyKind == 6) {
             if (DataManager.Instance.curZuanShiTanChuangVideoShowCnt < DataManager.Instance.ZuanShiTanChuangVideoShowCntConfig) {
                 Debug.LogError("ZALDATO-PanelTanChu-OnClickWatchVideo:____ID: -4 vs Action: GetVideoAward");
-                ZALDATO.ZALDATOAds.THIS.CallShowVideoReward(-4);
+                IMO.IMOAds.THIS.CallShowVideoReward(-4);
             }
             else {
                 DataManager.Instance.panelShowTips.ShowWordTips(LanguageManager.instance.GetString("DayCntNotEnough"));
@@ -120,7 +120,7 @@ public class PanelTanChu : MonoBehaviour {
         else if (buyKind == 5) {
             if (DataManager.Instance.curFragmentTanChuangVideoShowCnt < DataManager.Instance.FragmentTanChuangVideoShowCntConfig) {
                 Debug.LogError("ZALDATO-PanelTanChu-OnClickWatchVideo:____ID: -5 vs Action: GetVideoAward");
-                ZALDATO.ZALDATOAds.THIS.CallShowVideoReward(-5);
+                IMO.IMOAds.THIS.CallShowVideoReward(-5);
             }
             else {
                 DataManager.Instance.panelShowTips.ShowWordTips(LanguageManager.instance.GetString("DayCntNotEnough"));
@@ -227,7 +227,7 @@ public class PanelTanChu : MonoBehaviour {
             else {
                 Payment.Instance.StartBuyItem(ItemId, (PayResult payResult, int num, int payType) => {
                     OnClickBack();
-                    if (payResult.code == PayResultCode.Sucess) {
+                    if (payResult.code == PayResultCode.Success) {
                         if (action != null) {
                             action();
                         }
@@ -411,12 +411,12 @@ public class PanelTanChu : MonoBehaviour {
     }
 
     /// <summary>
-    /// Closes first, then pays. action runs only when the result is Sucess.
+    /// Closes first, then pays. action runs only when the result is Success.
     /// </summary>
     void CloseBuy() {
         OnClickBack();
         Payment.Instance.StartBuyItem(ItemId, (PayResult payResult, int num, int payType) => {
-            if (payResult.code == PayResultCode.Sucess) {
+            if (payResult.code == PayResultCode.Success) {
                 if (action != null) {
                     action();
                 }

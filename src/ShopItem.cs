@@ -6,7 +6,7 @@ using IMO;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
-/// One shop entry. Rewards are granted only when the payment result is Succ, and End then refreshes
+/// One shop entry. Rewards are granted only when the payment result is Success, and End then refreshes
 /// this entry and the whole shop. Entries that can no longer be bought hide themselves in
 /// UpdateDisplay.
 /// </summary>
@@ -54,7 +54,7 @@ public class ShopItem : MonoBehaviour {
                         // JinBi10000 grants 20000. The AddItem amount and tmpItem.cnt must stay
                         // equal, so the reward popup shows what was actually added.
                         Payment.Instance.StartBuyItem(ItemIdEnum.JinBi10000, (payResult, num1, num2) => {
-                            if (payResult.code == PayResultCode.Succ) {
+                            if (payResult.code == PayResultCode.Success) {
                                 Payment.Instance.AddItem(ItemIdEnum.JinBi, 20000);
                                 // itemGetNews is a shared field, so it is cleared before it holds
                                 // this single reward.
@@ -78,7 +78,7 @@ public class ShopItem : MonoBehaviour {
                     void CallBack() {
                         Payment.Instance.StartBuyItem(ItemIdEnum.JinBi50000,
                             (payResult, num1, num2) => {
-                                if (payResult.code == PayResultCode.Succ) {
+                                if (payResult.code == PayResultCode.Success) {
                                     // Grants 65000, which must match tmpItem.cnt below.
                                     Payment.Instance.AddItem(ItemIdEnum.JinBi, 65000);
 
@@ -103,7 +103,7 @@ public class ShopItem : MonoBehaviour {
                     void CallBack() {
                         Payment.Instance.StartBuyItem(ItemIdEnum.ZuanShi288,
                             (payResult, num1, num2) => {
-                                if (payResult.code == PayResultCode.Succ) {
+                                if (payResult.code == PayResultCode.Success) {
                                     // Grants 165, which must match tmpItem.cnt below.
                                     Payment.Instance.AddItem(ItemIdEnum.ZuanShi, 165);
 
@@ -128,7 +128,7 @@ public class ShopItem : MonoBehaviour {
                     void CallBack() {
                         Payment.Instance.StartBuyItem(ItemIdEnum.ZuanShi888,
                             (payResult, num1, num2) => {
-                                if (payResult.code == PayResultCode.Succ) {
+                                if (payResult.code == PayResultCode.Success) {
                                     // Grants 715, which must match tmpItem.cnt below.
                                     Payment.Instance.AddItem(ItemIdEnum.ZuanShi, 715);
                                     itemGetNews.Clear();
@@ -165,7 +165,7 @@ public class ShopItem : MonoBehaviour {
             case ItemIdEnum.OnePercentLiBao:
                 Payment.Instance.StartBuyItem(ItemIdEnum.OnePercentLiBao,
                    (payResult, num1, num2) => {
-                       if (payResult.code == PayResultCode.Succ) {
+                       if (payResult.code == PayResultCode.Success) {
                            //发放物品
                            itemGetNews = DataManager.Instance.giftDataConfig[5];
 
@@ -189,7 +189,7 @@ public class ShopItem : MonoBehaviour {
                     void CallBack() {
                         Payment.Instance.StartBuyItem(ItemIdEnum.JinBi150000,
                             (payResult, num1, num2) => {
-                                if (payResult.code == PayResultCode.Succ) {
+                                if (payResult.code == PayResultCode.Success) {
                                     Payment.Instance.AddItem(ItemIdEnum.JinBi, 150000);
                                     itemGetNews.Clear();
                                     itemGet tmpItem = new itemGet();
@@ -212,7 +212,7 @@ public class ShopItem : MonoBehaviour {
                     void CallBack() {
                         Payment.Instance.StartBuyItem(ItemIdEnum.ZuanShi1500,
                             (payResult, num1, num2) => {
-                                if (payResult.code == PayResultCode.Succ) {
+                                if (payResult.code == PayResultCode.Success) {
                                     Payment.Instance.AddItem(ItemIdEnum.ZuanShi, 1500);
                                     itemGetNews.Clear();
                                     itemGet tmpItem = new itemGet();

@@ -1,0 +1,4 @@
+public enum BiontType
+{
+    Player, Pet, Enemy
+}

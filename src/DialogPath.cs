@@ -1,0 +1,1 @@
+public enum DialogPath { Path_ChapterStart, Path_BossAppear, Path_ChapterEnd }

@@ -1,0 +1,1 @@
+public enum DialogRole { Hero, Pet, Enemy, Narrator }

@@ -1,0 +1,1 @@
+public enum EnemyType { SmallChuShou, ZhuMu, QiJieLa, GeErZanBoss, BeiLiYa, BaErTang, DiSiMeng, GuiLianGuiBoss, LandCloseEnemyBoss, GeLuGeLaiMu }

@@ -1,0 +1,1 @@
+public enum EnumTotalStateMachine { idle, comeIn, show }

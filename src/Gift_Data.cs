@@ -1,0 +1,4 @@
+public class Gift_Data
+{
+    public string awards;
+}

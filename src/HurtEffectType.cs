@@ -1,0 +1,4 @@
+public enum HurtEffectType
+{
+    Normal, Crit
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class IntFloat
+{
+    public int level;
+    public float time;
+}

@@ -1,0 +1,4 @@
+public enum ItemType
+{
+    Gold, Diamond, StarDust, Crystal, GeMoLaFragment, XiePaDunFragment, BaLaMuFragment, ShiZiXingJiaLuMuFragment
+}

@@ -1,0 +1,1 @@
+public enum PlayerStateType { Idle, ComeIn, Run, Jump, Attack, Skill, QTE }

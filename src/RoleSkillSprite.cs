@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RoleSkillSprite
+{
+    public Sprite[] normalSkillSprites;
+    public Sprite[] petWithSkillSprite;
+}

@@ -1,0 +1,4 @@
+public class StageProduce_Data
+{
+    public string produces2;
+}

@@ -1,0 +1,5 @@
+public class TempUse
+{
+    public int curSelect;
+    public ItemIdEnum itemIdEnum;
+}

@@ -1,0 +1,1 @@
+public enum TriggerTeachEnum { Climb, PetSkill, ChangePet }

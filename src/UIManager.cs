@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public class UIManager
+{
+    // Back-key stack: panels push their back action when enabled and pop it when disabled.
+    public List<Action> PanelAction = new List<Action>();
+    public string beforePanelName = "";
+    public GamePanel panelGame;
+
+    Dictionary<EnumUIType, GameObject> uiObjects = new Dictionary<EnumUIType, GameObject>();
+    string curName = "";
+
+    public void OpenUI(EnumUIType type)
+    {
+        // The Top bar is an overlay, not a screen: it leaves the current screen as it is.
+        if (type != EnumUIType.Top)
+        {
+            beforePanelName = curName;
+            curName = type.ToString();
+            Singleton<Version>.mInstance.curUIType = type;
+        }
+        GameObject go;
+        if (uiObjects.TryGetValue(type, out go) && go != null)
+        {
+            go.SetActive(true);
+            return;
+        }
+        Transform root = UIStart.instance != null ? UIStart.instance.transform : null;
+        go = Object.Instantiate(Resources.Load<GameObject>("UI/" + type), root);
+        go.name = type.ToString();
+        uiObjects[type] = go;
+        if (type == EnumUIType.GamePanel) panelGame = go.GetComponent<GamePanel>();
+    }
+
+    public void CloseUI(EnumUIType type)
+    {
+        GameObject go = GetUIObject(type);
+        if (go != null) go.SetActive(false);
+    }
+
+    public GameObject GetUIObject(EnumUIType type)
+    {
+        GameObject go;
+        return uiObjects.TryGetValue(type, out go) && go != null && go.activeSelf ? go : null;
+    }
+}

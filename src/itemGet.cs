@@ -1,0 +1,6 @@
+[System.Serializable]
+public class itemGet
+{
+    public ItemIdEnum itemEnum;
+    public int cnt;
+}

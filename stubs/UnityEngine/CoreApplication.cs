@@ -1,0 +1,30 @@
+// Stand-in for the Unity engine's Application (platform, LoadLevelAsync without scenes, Quit) and SceneManagement.
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static bool isEditor => false;
+        public static bool isQuitting { get; internal set; }
+
+        public static AsyncOperation LoadLevelAsync(string name)
+        {
+            var op = new AsyncOperation();
+            PlayerLoop.loads.Add(op);
+            return op;
+        }
+
+        public static void Quit()
+        {
+            isQuitting = true;
+            PlayerPrefs.Flush();
+        }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneUtility { }
+}

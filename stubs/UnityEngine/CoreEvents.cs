@@ -1,0 +1,67 @@
+// Stand-in for the Unity engine's EventSystems: pointer events sent to IPointerClickHandler components.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+
+    public interface IPointerClickHandler : IEventSystemHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position { get; set; }
+        public GameObject pointerPress { get; set; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject { get; set; }
+    }
+
+    public class EventSystem : MonoBehaviour
+    {
+        static EventSystem currentSystem;
+
+        public static EventSystem current
+        {
+            get => currentSystem ? currentSystem : currentSystem = new GameObject("EventSystem").AddComponent<EventSystem>();
+            set => currentSystem = value;
+        }
+
+        void OnEnable() { currentSystem = this; }
+
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
+    }
+
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
+
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            if (target == null) return false;
+            var handlers = new List<T>();
+            foreach (Component c in target.components)
+                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);
+            foreach (T h in handlers)
+            {
+                try { functor(h, eventData); }
+                catch (Exception e) { PlayerLoop.Report(e); }
+            }
+            return handlers.Count > 0;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+// Stand-in for the Unity engine's Input: keys pressed through PlayerLoop.PressKey, no mouse buttons or touches.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        internal static HashSet<KeyCode> pending = new HashSet<KeyCode>();
+        static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), last = new HashSet<KeyCode>();
+        public static Vector3 mousePosition { get; set; }
+        public static int touchCount => 0;
+        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        public static bool GetKey(KeyCode key) => down.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+        public static bool GetMouseButton(int button) => false;
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
+
+        internal static void BeginFrame()
+        {
+            up = last;
+            down = pending;
+            pending = new HashSet<KeyCode>();
+        }
+
+        internal static void EndFrame()
+        {
+            last = down;
+            down = new HashSet<KeyCode>();
+            up = new HashSet<KeyCode>();
+        }
+
+        internal static void Clear()
+        {
+            pending.Clear();
+            EndFrame();
+            last = new HashSet<KeyCode>();
+            mousePosition = Vector3.zero;
+        }
+    }
+}

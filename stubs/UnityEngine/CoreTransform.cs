@@ -1,0 +1,87 @@
+// Stand-in for the Unity engine's Transform and RectTransform (world position = parent's + local).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentT;
+        internal readonly List<Transform> children = new List<Transform>();
+        Vector3 lp, le, ls = Vector3.one;
+        Quaternion lr = Quaternion.identity;
+
+        public Vector3 localPosition { get => lp; set => lp = value; }
+        public Vector3 position
+        {
+            get => parentT == null ? lp : parentT.position + lp;
+            set => lp = parentT == null ? value : value - parentT.position;
+        }
+        public Quaternion localRotation { get => lr; set { lr = value; le = value.eulerAngles; } }
+        public Vector3 localEulerAngles { get => le; set { le = value; lr = Quaternion.Euler(value); } }
+        public Quaternion rotation
+        {
+            get => parentT == null ? lr : parentT.rotation * lr;
+            set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
+        }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 localScale { get => ls; set => ls = value; }
+
+        public Transform parent { get => parentT; set => SetParent(value, true); }
+        public int childCount => children.Count;
+
+        public void SetParent(Transform parent) => SetParent(parent, true);
+
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if (!parent) parent = null;
+            if (parent == parentT) return;
+            for (Transform a = parent; a != null; a = a.parentT) if (a == this) return;
+            Vector3 world = position;
+            Quaternion worldRot = rotation;
+            parentT?.children.Remove(this);
+            parentT = parent;
+            parent?.children.Add(this);
+            if (worldPositionStays) { position = world; rotation = worldRot; }
+            PlayerLoop.SyncTree(go);
+        }
+
+        public Transform GetChild(int index)
+        {
+            if (index < 0 || index >= children.Count) throw new ArgumentOutOfRangeException(nameof(index), "Transform child out of bounds");
+            return children[index];
+        }
+
+        public Transform Find(string n)
+        {
+            Transform t = this;
+            foreach (string part in n.Split('/'))
+            {
+                t = t.children.Find(c => c.go.name == part);
+                if (t == null) return null;
+            }
+            return t;
+        }
+
+        public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
+        public void SetAsFirstSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(0, this); } }
+        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+
+        internal void CopyFrom(Transform t)
+        {
+            lp = t.lp; le = t.le; lr = t.lr; ls = t.ls;
+            if (this is RectTransform r && t is RectTransform o) r.sizeDelta = o.sizeDelta;
+        }
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 sizeDelta = new Vector2(100, 100);
+        public Vector2 anchoredPosition
+        {
+            get => new Vector2(localPosition.x, localPosition.y);
+            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
+        }
+    }
+}
