@@ -2,8 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-// One QTE tap button: a tap marks it clicked; left for its ContinueTime (unscaled) it fails the QTE.
-// When every button of the sequence is clicked the screen-tap phase follows.
+// A QTE tap button: unclicked after ContinueTime (unscaled) it fails the QTE; the last click starts the tap phase.
 public class ButtonQTE : MonoBehaviour, IPointerClickHandler
 {
     int id;

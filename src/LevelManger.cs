@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 
-// Chapter goals from Data/LevelGoals.json (one entry per chapter), the running level's counters,
-// and the start of a chapter.
+// Chapter goals (Data/LevelGoals.json, one entry per chapter), the running level's counters, the start of a chapter.
 public class LevelManger : MonoBehaviour
 {
     [Serializable]
@@ -34,8 +33,7 @@ public class LevelManger : MonoBehaviour
     }
 
     public static LevelManger Instance;
-    // Display names by EnemyType value.
-    public string[] enemyNames = { "Tentacle", "Spider Queen", "Horned Beast", "Rock Tyrant", "Dark Emperor", "Space Ninja", "Mirror Fiend", "Grave Wraith", "Land Crusher", "Stone Giant" };
+    public string[] enemyNames = { "Tentacle", "Spider Queen", "Horned Beast", "Rock Tyrant", "Night Warden", "Twin Claw", "Mirror Fiend", "Grave Wraith", "Land Crusher", "Stone Giant" };
     [NonSerialized]
     public LevelInfor[] levelInfors;
     [NonSerialized]
@@ -88,7 +86,6 @@ public class LevelManger : MonoBehaviour
         if (Pet.Instance != null) Pet.Instance.myAnimator.enabled = !isStop;
     }
 
-    // The pet taken into the last battle if it is still owned, else the first owned pet, else -1.
     public int SelectLastPet()
     {
         DataManager dm = DataManager.Instance;
@@ -100,8 +97,6 @@ public class LevelManger : MonoBehaviour
         return -1;
     }
 
-    // Starts chapter i: fresh counters, the hero (and the selected owned pet), the game running,
-    // and a fresh battle HUD.
     public void loadGameLevel(int i)
     {
         DataManager dm = DataManager.Instance;

@@ -2,8 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Layered monster bar: bar 1 holds firstBarHp, each bar above it 1000, the top bar (lastBarNum)
-// the rest (lastBarHp). imgTop shows the current bar, imgMiddle trails behind it.
+// Layered monster bar: bar 1 holds firstBarHp, bars above it 1000, the top bar lastBarHp; imgMiddle trails imgTop.
 public class MonsterBloodBar : MonoBehaviour
 {
     public Image imgTop;

@@ -2,8 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-// A chapter's story dialog over the hidden HUD: each line stays for its delaytime or until
-// OnClickNext; then the HUD comes back.
+// A chapter's story dialog: each line stays for its delaytime or until OnClickNext, then the HUD comes back.
 public class PanelDialog : MonoBehaviour
 {
     public static PanelDialog self;

@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
 
-// The controlled fighter as the HUD sees it: health, three skills, its state with a timer, the
-// run input, and the animation speed of the QTE struggle.
+// The controlled fighter: health, skills, a timed state (its ComeIn end sets hadFilishComein), run input, QTE speed.
 [RequireComponent(typeof(CharacterController))]
 public class Player : MonoBehaviour
 {
@@ -59,7 +58,6 @@ public class Player : MonoBehaviour
             stateTm -= Time.deltaTime;
             if (stateTm <= 0)
             {
-                // The entrance ends here: the HUD's skill unlock and pet timer wait for it.
                 if (stateType == PlayerStateType.ComeIn) Singleton<Version>.mInstance.hadFilishComein = true;
                 stateType = PlayerStateType.Idle;
             }
@@ -140,7 +138,6 @@ public class Player : MonoBehaviour
         SetState(isStart ? PlayerStateType.QTE : PlayerStateType.Idle, 0);
     }
 
-    // Without isAdd the speed is the base 1 plus v (the tap boost); with it v is added (the decay).
     public void SetQTEAniSpeed(float v, bool isAdd = false)
     {
         myAnimator.speed = Mathf.Clamp((isAdd ? myAnimator.speed : 1) + v, 0.2f, 3f);

@@ -47,7 +47,6 @@ public class SceneManager : MonoBehaviour
         LevelManger.Instance.isPetDead = false;
     }
 
-    // The KO gauge is spent, the KO word plays over a hidden HUD, and the enemies on the field fall.
     public void setFatalSkill()
     {
         LevelManger lm = LevelManger.Instance;
