@@ -50,7 +50,7 @@ static class Program
     {
         Transform t = UIStart.instance.transform.Find(panel);
         if (t == null || !t.gameObject.activeInHierarchy) throw new Exception("panel not open: " + panel);
-        foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>())
+        foreach (MonoBehaviour b in t.GetComponentsInChildren<MonoBehaviour>())
         {
             MethodInfo m = b.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
             if (m == null) continue;

@@ -73,5 +73,7 @@ public class EnargyManager : MonoBehaviour
     {
         PlayerPrefs.SetInt("CurEnargy", curEnargy);
         PlayerPrefs.SetString("EnargyRecoverTime", lastRecoverTime.ToString());
+        GameObject top = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.Top);
+        if (top != null) top.GetComponent<TopCompent>().showTopData();
     }
 }

@@ -280,7 +280,7 @@ public class GamePanel : MonoBehaviour
 
         goMonstHp.SetActive(false);
 
-        isRevive = false;
+        isRevive = true;
         tfPause.gameObject.SetActive(false);
         tfExit.gameObject.SetActive(false);
 

@@ -191,8 +191,8 @@ public class PanelTanChu : MonoBehaviour {
             Payment.Instance.UseItem(ItemIdEnum.ZuanShi, 100, ItemIdEnum.TiLi);
             EnargyManager.self.AddEnargy(20);
             DataManager.Instance.SetSaveData();
-            // Closing is delayed 0.2 s.
-            Tool.SetCoroutine(this, OnClickBack, 0.2f);
+            // Closing is delayed 0.2 s of real time, since Start paused the game.
+            Tool.SetCoroutine(this, OnClickBack, 0.2f, true);
         }
         else {
             Action action = () => {
@@ -201,7 +201,7 @@ public class PanelTanChu : MonoBehaviour {
                         Payment.Instance.UseItem(ItemIdEnum.ZuanShi, 100, ItemIdEnum.TiLi);
                         EnargyManager.self.AddEnargy(20);
                         DataManager.Instance.SetSaveData();
-                        Tool.SetCoroutine(this, OnClickBack, 0.2f);
+                        Tool.SetCoroutine(this, OnClickBack, 0.2f, true);
                     }
                 });
             };
@@ -271,10 +271,11 @@ public class PanelTanChu : MonoBehaviour {
     /// </summary>
     /// <param name="buyKind">1星之尘 2金币 3钻石 4奥特水晶 5碎片 6游戏盒购买</param>
     public void InitBuy(int buyKind, int num, Action action, params object[] _params) {
-        // Always shows page 4. endAction is cleared on every call.
+        // Always shows page 4. action and endAction are cleared on every call.
         Init(4);
 
         this.buyKind = buyKind;
+        this.action = null;
         endAction = null;
 
         FreeGold.SetActive(false);

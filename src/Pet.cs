@@ -10,6 +10,7 @@ public class Pet : Player
     {
         Instance = this;
         curTransform = transform;
+        gameObject.layer = ConstData.PetLayer;
     }
 
     public void SetBodyTFShow(bool isShow)

@@ -49,6 +49,7 @@ public class Player : MonoBehaviour
     {
         Instance = this;
         curTransform = transform;
+        gameObject.layer = ConstData.PlayerLayer;
     }
 
     void Update()

@@ -12,6 +12,7 @@ public class UIManager
 
     Dictionary<EnumUIType, GameObject> uiObjects = new Dictionary<EnumUIType, GameObject>();
     string curName = "";
+    List<EnumUIType> opened = new List<EnumUIType>();
 
     public void OpenUI(EnumUIType type)
     {
@@ -21,6 +22,8 @@ public class UIManager
             beforePanelName = curName;
             curName = type.ToString();
             Singleton<Version>.mInstance.curUIType = type;
+            opened.Remove(type);
+            opened.Add(type);
         }
         GameObject go;
         if (uiObjects.TryGetValue(type, out go) && go != null)
@@ -38,7 +41,12 @@ public class UIManager
     public void CloseUI(EnumUIType type)
     {
         GameObject go = GetUIObject(type);
-        if (go != null) go.SetActive(false);
+        if (go == null) return;
+        go.SetActive(false);
+        // Closing the current panel (a pop-up) makes the last opened panel still shown current again.
+        if (Singleton<Version>.mInstance.curUIType != type) return;
+        for (int i = opened.Count - 1; i >= 0; i--)
+            if (GetUIObject(opened[i]) != null) { Singleton<Version>.mInstance.curUIType = opened[i]; return; }
     }
 
     public GameObject GetUIObject(EnumUIType type)

@@ -32,6 +32,7 @@ public class UIStart : MonoBehaviour
         {
             Instantiate(Resources.Load<GameObject>("Managers/" + n)).name = n;
         }
+        StoryDialogMgr.GetDialogFlag();
         // The first scene showed the loading screen under the main menu; PanelMain.Start closes it.
         UIManager ui = Singleton<UIManager>.mInstance;
         ui.OpenUI(EnumUIType.PanelLoading);

@@ -17,6 +17,7 @@ static class Boot
             PlayerPrefs.Save();
         PlayerPrefs.Reload();
         LPayment.Instance.TestAnswer = PayResultCode.Fail;
+        GMGSDK.TestAnswer = AdPlayResultCode.SUCCESS;
         new GameObject("UIStart").AddComponent<UIStart>();
         PlayerLoop.Run(1f);
     }

@@ -1,4 +1,4 @@
-// Stand-in for the publisher's ad-video SDK (GMGSDK and its result codes): every video plays to the end.
+// Stand-in for the publisher's ad-video SDK (GMGSDK and its result codes): every video plays to the end unless a test sets TestAnswer.
 using System;
 using UnityEngine;
 
@@ -8,9 +8,11 @@ public enum AdPlayResultCode { SUCCESS, VIP_JUMP, CD, DAY_MAX, NOT_SAME_VIDEO, F
 
 public static class GMGSDK
 {
+    public static AdPlayResultCode TestAnswer = AdPlayResultCode.SUCCESS;
+
     public static void ShowAdAndVideo(int pos, Action<bool, PushType, AdPlayResultCode, int> callback)
     {
         Debug.Log("GMGSDK.ShowAdAndVideo " + pos);
-        callback(true, PushType.NORMAL, AdPlayResultCode.SUCCESS, 0);
+        callback(TestAnswer == AdPlayResultCode.SUCCESS, PushType.NORMAL, TestAnswer, 0);
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's EventSystems: pointer events sent to IPointerClickHandler components.
+// Stand-in for the Unity engine's EventSystems: pointer events sent to IPointerClickHandler components; RaycastAll
+// lists the active objects whose rect (position, sizeDelta) holds the point, front (drawn last) first.
 using System;
 using System.Collections.Generic;
 
@@ -41,7 +42,25 @@ namespace UnityEngine.EventSystems
 
         void OnEnable() { currentSystem = this; }
 
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            var drawn = new List<GameObject>();
+            foreach (GameObject g in PlayerLoop.objects) if (g.transform.parent == null && !g.asset && g) Walk(g, drawn);
+            for (int i = drawn.Count - 1; i >= 0; i--)
+            {
+                var t = (RectTransform)drawn[i].transform;
+                Vector3 d = (Vector3)eventData.position - t.position;
+                if (drawn[i].activeInHierarchy && Mathf.Abs(d.x) <= t.sizeDelta.x / 2 && Mathf.Abs(d.y) <= t.sizeDelta.y / 2)
+                    raycastResults.Add(new RaycastResult { gameObject = drawn[i] });
+            }
+        }
+
+        static void Walk(GameObject g, List<GameObject> drawn)
+        {
+            drawn.Add(g);
+            foreach (Transform c in g.transform) Walk(c.gameObject, drawn);
+        }
     }
 
     public static class ExecuteEvents

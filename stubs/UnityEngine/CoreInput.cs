@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Input: keys pressed through PlayerLoop.PressKey, no mouse buttons or touches.
+// Stand-in for the Unity engine's Input: keys (and KeyCode.Mouse0 as mouse button 0) pressed through PlayerLoop.PressKey, no touches.
 using System;
 using System.Collections.Generic;
 
@@ -26,9 +26,9 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKey(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
         internal static void BeginFrame()
         {

@@ -77,7 +77,9 @@ namespace UnityEngine
                 pointerPress = go,
                 pointerCurrentRaycast = new RaycastResult { gameObject = go }
             };
-            return ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+            GameObject target = go;
+            while (target.transform.parent != null && target.GetComponent<IPointerClickHandler>() == null) target = target.transform.parent.gameObject;
+            return ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
         }
 
         public static void PressKey(KeyCode key) => Input.pending.Add(key);
