@@ -68,10 +68,12 @@ static class Program
     {
         foreach (Transform panel in UIStart.instance.transform)
         {
-            if (!panel.gameObject.activeSelf) continue;
+            if (!panel.gameObject.activeSelf || panel == UIStart.instance.UICamera.transform) continue;
             Console.WriteLine("[" + panel.name + "]");
             foreach (Text text in panel.GetComponentsInChildren<Text>(false))
                 if (!string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + text.name + ": " + text.text);
+            Button[] buttons = panel.GetComponentsInChildren<Button>(false);
+            if (buttons.Length > 0) Console.WriteLine("  buttons: " + string.Join(" ", buttons.Select(b => b.name)));
         }
     }
 }

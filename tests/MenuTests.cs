@@ -43,7 +43,7 @@ public class MenuTests
         Assert.False(main.allButton[0].activeSelf);
         Assert.Equal("chuchang", main.spineAnim.AnimationName);
         PlayerLoop.Run(main.waitTime);
-        Assert.True(main.allButton[9].activeSelf);
+        Assert.True(main.allButton[5].activeSelf);
         Assert.Equal("xunhuan", main.spineAnim.AnimationName);
         Assert.True(main.panelOnline.gameObject.activeSelf);
         Back();
