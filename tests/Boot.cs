@@ -8,9 +8,11 @@ using Xunit;
 // Starts the game as the host does, on a PlayerPrefs file of the test's own.
 static class Boot
 {
-    public static void Start(bool freshPrefs = true)
+    // scene, when given, edits the managers' prefabs before the start, as the scene's inspector would.
+    public static void Start(bool freshPrefs = true, Action scene = null)
     {
         PlayerLoop.Reset();
+        scene?.Invoke();
         if (freshPrefs)
             Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));
         else

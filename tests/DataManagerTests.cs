@@ -25,9 +25,8 @@ public class DataManagerTests
         foreach (string key in new[] { "Player4SaveSkillI5Level", "SavePetI3SaveSkillI2Level", "SaveHallowI4isTempUse", "chapter29Stars" })
             Assert.True(PlayerPrefs.HasKey(key), key);
 
-        // InitSet.isPassAllChapter's branch in Awake, as it runs it.
-        Dm.AllUnLock(Dm.ChapterMaxNum - 1);
-        Dm.SetSaveData();
+        // The developer switch in the scene unlocks every chapter at start and saves it.
+        Boot.Start(false, () => Resources.Load<GameObject>("Managers/InitSet").GetComponent<InitSet>().isPassAllChapter = true);
         Boot.Start(freshPrefs: false);
         Assert.Equal(29, (int)Dm.savePassChapterI);
         Assert.True(Dm.isPassStartCG && Dm.isBeBite && Dm.isOpenChapter4 && Dm.isTeachLevelUp && Pets[0].isHave);
