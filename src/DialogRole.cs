@@ -1,1 +1,1 @@
-public enum DialogRole { Hero, Pet, Enemy, Narrator }
+public enum DialogRole { Hero, Pet, Enemy }

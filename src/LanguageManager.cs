@@ -5,13 +5,12 @@ using UnityEngine;
 public class LanguageManager : MonoBehaviour
 {
     public static LanguageManager instance;
-    Dictionary<string, string> table = new Dictionary<string, string>();
+    Dictionary<string, string> table;
 
     void Awake()
     {
         instance = this;
-        TextAsset text = Resources.Load<TextAsset>("Language");
-        if (text != null) table = JsonMapper.ToObject<Dictionary<string, string>>(text.text);
+        table = JsonMapper.ToObject<Dictionary<string, string>>(Resources.Load<TextAsset>("Language").text);
     }
 
     public string GetString(string key)

@@ -69,8 +69,7 @@ public class PanelSelectAoteman : MonoBehaviour
         SelectManager.self.CloseRole();
     }
 
-    // Raises the current hero up to n levels, paying each level's crystal, diamond or coin cost;
-    // when short, the buy pop-up offers the shortfall and the level-up resumes after a purchase.
+    // Up to n levels, each paid in crystals, diamonds or coins; when short, the buy pop-up resumes it after a purchase.
     public void RoleLevelUp(int n)
     {
         DataManager dm = DataManager.Instance;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// Chapter select: a chapter loads into its goal panel (goals and sweep); a boss chapter opens the boss
-// challenge screen, whose character button starts it.
+// Chapter select: a chapter loads into its goal panel; a boss chapter opens the boss challenge screen.
 public class PanelSelectChapter : MonoBehaviour
 {
     public void OnClickChapter(int i)

@@ -64,8 +64,7 @@ public class PanelSelectPet : MonoBehaviour
         Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelSelectAoteman);
     }
 
-    // Raises the current pet up to n levels, paying each level's fragment, diamond or coin cost;
-    // when short, the buy pop-up offers the shortfall and the level-up resumes after a purchase.
+    // Up to n levels, each paid in fragments, diamonds or coins; when short, the buy pop-up resumes it after a purchase.
     public void PetLevelUp(int n)
     {
         DataManager dm = DataManager.Instance;

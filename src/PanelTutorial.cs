@@ -31,9 +31,4 @@ public class PanelTutorial : MonoBehaviour
         StopAllCoroutines();
         Singleton<UIManager>.mInstance.CloseUI(EnumUIType.PanelTutorial);
     }
-
-    public void OnClickMask()
-    {
-        SetEndTeach();
-    }
 }

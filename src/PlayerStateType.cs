@@ -1,1 +1,1 @@
-public enum PlayerStateType { Idle, ComeIn, Run, Jump, Attack, Skill, QTE }
+public enum PlayerStateType { Idle, ComeIn, Run, Jump, Skill, QTE }

@@ -32,10 +32,4 @@ public class ShowGiftBox : MonoBehaviour
         }
         for (int i = 0; i < boxes.Length; i++) boxes[i].SetActive(i < giftIds.Count);
     }
-
-    public void OnClickBox(int i)
-    {
-        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGift);
-        Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(giftIds[i], null);
-    }
 }

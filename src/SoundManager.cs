@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class SoundManager : MonoBehaviour
@@ -9,9 +8,7 @@ public class SoundManager : MonoBehaviour
     public AudioClip start, exit, shop, upgrade, level, recieve, revive, ef_revive, ef_dead;
     public AudioClip[] ef_switch;
     public AudioClip[] ef_Pet;
-
-    [NonSerialized] public AudioClip lastEffect, lastSpeak, bgClip;
-    [NonSerialized] public bool bgPlaying;
+    AudioClip bgClip;
 
     void Awake()
     {
@@ -21,13 +18,11 @@ public class SoundManager : MonoBehaviour
 
     public void SetEffectAC(AudioClip clip)
     {
-        lastEffect = clip;
         Debug.Log("[sound] effect " + Name(clip));
     }
 
     public void SetPlaySpeakAC(AudioClip clip)
     {
-        lastSpeak = clip;
         Debug.Log("[sound] speak " + Name(clip));
     }
 
@@ -40,13 +35,11 @@ public class SoundManager : MonoBehaviour
     // false pauses the background music, true resumes it.
     public void SetPlayBgAC(bool play)
     {
-        bgPlaying = play;
         Debug.Log("[sound] bg " + (play ? "resume " : "pause ") + Name(bgClip));
     }
 
     public void PlayBgAudioClip()
     {
-        bgPlaying = true;
         Debug.Log("[sound] bg play " + Name(bgClip));
     }
 

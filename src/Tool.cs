@@ -4,9 +4,9 @@ using UnityEngine;
 
 public static class Tool
 {
-    public static Coroutine SetCoroutine(MonoBehaviour mono, Action action, float delay, bool unscaled = false)
+    public static void SetCoroutine(MonoBehaviour mono, Action action, float delay, bool unscaled = false)
     {
-        return mono.StartCoroutine(Delay(action, delay, unscaled));
+        mono.StartCoroutine(Delay(action, delay, unscaled));
     }
 
     static IEnumerator Delay(Action action, float delay, bool unscaled)

@@ -179,6 +179,28 @@ public class MenuTests
     }
 
     [Fact]
+    public void ChapterSelectLoadsIntoTheGoalPanelOrOpensTheBossScreen()
+    {
+        Boot.Start();
+        Comp<PanelMain>(EnumUIType.PanelMain).OnClickStart();
+        PlayerLoop.Step();
+        Comp<PanelSelectAoteman>(EnumUIType.PanelSelectAoteman).OnClickFight();
+        Comp<PanelSelectChapter>(EnumUIType.PanelSelectChapter).OnClickChapter(3);
+        Assert.True(Open(EnumUIType.PanelLoading));
+        PlayerLoop.Run(3f);
+        Assert.Equal(3, DataManager.Instance.selectChapterI);
+        Assert.True(Open(EnumUIType.PanelChapterGoal));
+        Assert.False(Open(EnumUIType.PanelLoading) || Open(EnumUIType.PanelSelectChapter));
+
+        UI.OpenUI(EnumUIType.PanelSelectChapter);
+        Comp<PanelSelectChapter>(EnumUIType.PanelSelectChapter).OnClickBoss(5);
+        Assert.Equal(5, DataManager.Instance.selectChapterI);
+        Assert.True(Open(EnumUIType.PanelBossChallenge));
+        Assert.False(Open(EnumUIType.PanelSelectChapter));
+        Assert.Empty(PlayerLoop.errors);
+    }
+
+    [Fact]
     public void BossChallengeShowsCountsGoesBackAndStartsALevel()
     {
         Boot.Start();

@@ -3,26 +3,17 @@ using System;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-    public struct ObscuredBool : IEquatable<ObscuredBool>
+    public struct ObscuredBool
     {
         int key, hidden;
 
-        ObscuredBool(bool value)
+        public static implicit operator ObscuredBool(bool value)
         {
-            key = Random.Shared.Next(1, int.MaxValue);
-            hidden = (value ? 1 : 0) ^ key;
+            int key = Random.Shared.Next(1, int.MaxValue);
+            return new ObscuredBool { key = key, hidden = (value ? 1 : 0) ^ key };
         }
 
-        bool Value => (hidden ^ key) != 0;
-
-        public static implicit operator ObscuredBool(bool value) => new ObscuredBool(value);
-        public static implicit operator bool(ObscuredBool o) => o.Value;
-        public static bool operator ==(ObscuredBool a, ObscuredBool b) => a.Value == b.Value;
-        public static bool operator !=(ObscuredBool a, ObscuredBool b) => a.Value != b.Value;
-
-        public bool Equals(ObscuredBool other) => Value == other.Value;
-        public override bool Equals(object obj) => obj is ObscuredBool o && Equals(o);
-        public override int GetHashCode() => Value.GetHashCode();
-        public override string ToString() => Value.ToString();
+        public static implicit operator bool(ObscuredBool o) => (o.hidden ^ o.key) != 0;
+        public override string ToString() => ((bool)this).ToString();
     }
 }

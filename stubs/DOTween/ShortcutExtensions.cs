@@ -28,9 +28,8 @@ namespace DG.Tweening
         {
             foreach (var tw in running.ToArray())
             {
-                if (tw.killed) continue;
-                if (tw.target == null) { tw.killed = true; continue; }
-                tw.Advance(Time.deltaTime);
+                if (tw.target == null) tw.killed = true;
+                else tw.Advance(Time.deltaTime);
             }
             running.RemoveAll(tw => tw.killed);
         }
@@ -44,41 +43,29 @@ namespace DG.Tweening
             if (k >= 1f) killed = true;
         }
 
-        internal static int Kill(Transform t, bool complete)
+        internal static void Kill(Transform t, bool complete)
         {
-            int n = 0;
-            foreach (var tw in running.ToArray())
-            {
-                if (tw.killed || !ReferenceEquals(tw.target, t)) continue;
-                if (complete) tw.set(tw.to);
-                tw.killed = true;
-                n++;
-            }
+            foreach (var tw in running)
+                if (ReferenceEquals(tw.target, t))
+                {
+                    if (complete) tw.set(tw.to);
+                    tw.killed = true;
+                }
             running.RemoveAll(tw => tw.killed);
-            return n;
         }
     }
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
-        {
-            return Tweener.Start(t, () => t.position, v => t.position = v, endValue, duration);
-        }
+        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration) =>
+            Tweener.Start(t, () => t.position, v => t.position = v, endValue, duration);
 
-        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration)
-        {
-            return Tweener.Start(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
-        }
+        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration) =>
+            Tweener.Start(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
 
-        public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
-        {
-            return Tweener.Start(t, () => t.localScale, v => t.localScale = v, endValue, duration);
-        }
+        public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
+            Tweener.Start(t, () => t.localScale, v => t.localScale = v, endValue, duration);
 
-        public static int DOKill(this Transform t, bool complete = false)
-        {
-            return Tweener.Kill(t, complete);
-        }
+        public static void DOKill(this Transform t, bool complete = false) => Tweener.Kill(t, complete);
     }
 }

@@ -2,7 +2,7 @@
 using System;
 using UnityEngine;
 
-public enum PayResultCode { Success = 1, Fail = 2, Cancel = 3 }
+public enum PayResultCode { Success = 1, Fail = 2 }
 
 public enum DealPayReason { CashReason = 1 }
 

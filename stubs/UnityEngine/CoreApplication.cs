@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine's Application (platform, LoadLevelAsync without scenes, Quit) and SceneManagement.
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { WindowsEditor = 7, Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
         public static bool isQuitting { get; internal set; }
 
         public static AsyncOperation LoadLevelAsync(string name)

@@ -7,30 +7,27 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
-        internal bool awoken, onEnabled, started, dying;
+        internal bool awoken, onEnabled, started;
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string tag) => go.tag == tag;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
+        public T[] GetComponents<T>() => go.components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
         internal void Sync()
         {
             if (destroyed || !(this is MonoBehaviour mb)) return;
-            bool active = !dying && go.activeInHierarchy;
+            bool active = go.activeInHierarchy;
             if (active && !awoken)
             {
                 awoken = true;
                 PlayerLoop.behaviours.Add(mb);
                 PlayerLoop.pendingStart.Add(mb);
                 PlayerLoop.Send(this, "Awake");
-                active = !dying && !destroyed && go.activeInHierarchy;
+                active = go.activeInHierarchy;
             }
             bool want = active && mb.enabledFlag;
             if (want != onEnabled)
@@ -39,17 +36,6 @@ namespace UnityEngine
                 PlayerLoop.Send(this, want ? "OnEnable" : "OnDisable");
             }
             if (!active) PlayerLoop.StopCoroutines(mb);
-        }
-
-        internal void Kill()
-        {
-            if (destroyed) return;
-            dying = true;
-            Sync();
-            if (awoken) PlayerLoop.Send(this, "OnDestroy");
-            go.components.Remove(this);
-            destroyed = true;
-            PlayerLoop.behaviours.RemoveAll(b => b.destroyed);
         }
     }
 
@@ -67,8 +53,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
         public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this);
         public static void print(object message) => Console.Out.WriteLine(message);
     }

@@ -8,24 +8,21 @@ namespace UnityEngine
 {
     public partial class Object
     {
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Clone(original, parent, worldPositionStays, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, false, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Clone(original, parent, false, (position, rotation));
+        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, (position, rotation));
 
-        static T Clone<T>(T original, Transform parent, bool stays, (Vector3, Quaternion)? place) where T : Object
+        static T Clone<T>(T original, Transform parent, (Vector3, Quaternion)? place) where T : Object
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.go;
-            if (src == null) return (T)original.MemberwiseClone();
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(src, map);
             root.name = src.name + "(Clone)";
             root.asset = true;
             Transform t = root.transform;
-            if (!parent || stays) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
-            t.SetParent(parent, stays);
+            if (!parent) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
+            t.SetParent(parent, false);
             if (place != null) { t.position = place.Value.Item1; t.rotation = place.Value.Item2; }
             foreach (var pair in map)
                 if (pair.Key is Component c && !(c is Transform)) Serial.CopyFields(c, pair.Value, map, 0);
@@ -43,7 +40,7 @@ namespace UnityEngine
             foreach (Component c in s.components)
             {
                 if (c is Transform) continue;
-                var n = (Component)Activator.CreateInstance(c.GetType(), true);
+                var n = (Component)Serial.New(c.GetType());
                 n.go = g;
                 g.components.Add(n);
                 map[c] = n;
@@ -62,7 +59,7 @@ namespace UnityEngine
     static class Serial
     {
         static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new Dictionary<Type, List<FieldInfo>>();
-        static readonly Type[] roots = { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform) };
+        static readonly Type[] roots = { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 
         internal static bool IsEngine(Type t) => t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
         internal static bool IsObj(Type t) => typeof(Object).IsAssignableFrom(t);
@@ -92,7 +89,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsDefined(typeof(NonSerializedAttribute), false) || IsDelegate(f.FieldType) || f.FieldType.IsArray && IsDelegate(f.FieldType.GetElementType())) continue;
-                    if (IsEngine(t) || (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && CanSerialize(f.FieldType)) list.Add(f);
+                    if (IsEngine(t) || f.IsPublic && !f.IsInitOnly && CanSerialize(f.FieldType)) list.Add(f);
                 }
             return fieldCache[type] = list;
         }
@@ -102,11 +99,7 @@ namespace UnityEngine
             foreach (FieldInfo f in Fields(from.GetType())) f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
         }
 
-        internal static object New(Type t)
-        {
-            try { return Activator.CreateInstance(t, true); }
-            catch (MissingMethodException) { return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t); }
-        }
+        internal static object New(Type t) => Activator.CreateInstance(t, true);
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
         {
@@ -124,12 +117,6 @@ namespace UnityEngine
             {
                 var n = (IList)Activator.CreateInstance(t);
                 foreach (object e in l) n.Add(CopyValue(e, map, depth));
-                return n;
-            }
-            if (v is IDictionary d && t.IsGenericType)
-            {
-                var n = (IDictionary)Activator.CreateInstance(t);
-                foreach (DictionaryEntry e in d) n[CopyValue(e.Key, map, depth)] = CopyValue(e.Value, map, depth);
                 return n;
             }
             if (depth > 8 || !(IsEngine(t) || IsClass(t))) return v;

@@ -4,9 +4,7 @@ using System.Collections;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -15,40 +13,21 @@ namespace UnityEngine
         internal double until;
         internal int readyFrame;
         internal Coroutine waiter;
-        internal Coroutine() { }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public abstract class CustomYieldInstruction
+    public class AsyncOperation
     {
-        public abstract bool keepWaiting { get; }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float end;
-        public WaitForSecondsRealtime(float time) { end = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < end;
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; private set; }
+        public bool isDone => progress >= 1f;
         public float progress { get; private set; }
-        public bool allowSceneActivation { get; set; } = true;
-
-        internal void Tick()
-        {
-            progress = Math.Min(progress + 0.3f, allowSceneActivation ? 1f : 0.9f);
-            isDone = progress >= 1f;
-        }
+        internal void Tick() => progress = Math.Min(progress + 0.3f, 1f);
     }
 
     public static partial class PlayerLoop
@@ -97,7 +76,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return timeD >= c.until;
                 case Coroutine child: return child.done;
                 case AsyncOperation op: return op.isDone;
-                case CustomYieldInstruction cy: return !cy.keepWaiting;
                 default: return true;
             }
         }

@@ -20,33 +20,26 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public GameObject pointerPress { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
+        public Vector2 position;
+        public RaycastResult pointerCurrentRaycast;
     }
 
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
+        public GameObject gameObject;
     }
 
     public class EventSystem : MonoBehaviour
     {
         static EventSystem currentSystem;
 
-        public static EventSystem current
-        {
-            get => currentSystem ? currentSystem : currentSystem = new GameObject("EventSystem").AddComponent<EventSystem>();
-            set => currentSystem = value;
-        }
-
-        void OnEnable() { currentSystem = this; }
+        public static EventSystem current => currentSystem ? currentSystem : currentSystem = new GameObject("EventSystem").AddComponent<EventSystem>();
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
             var drawn = new List<GameObject>();
-            foreach (GameObject g in PlayerLoop.objects) if (g.transform.parent == null && !g.asset && g) Walk(g, drawn);
+            foreach (GameObject g in PlayerLoop.objects) if (g.transform.parent == null && !g.asset && g) drawn.AddRange(g.Tree());
             for (int i = drawn.Count - 1; i >= 0; i--)
             {
                 var t = (RectTransform)drawn[i].transform;
@@ -54,12 +47,6 @@ namespace UnityEngine.EventSystems
                 if (drawn[i].activeInHierarchy && Mathf.Abs(d.x) <= t.sizeDelta.x / 2 && Mathf.Abs(d.y) <= t.sizeDelta.y / 2)
                     raycastResults.Add(new RaycastResult { gameObject = drawn[i] });
             }
-        }
-
-        static void Walk(GameObject g, List<GameObject> drawn)
-        {
-            drawn.Add(g);
-            foreach (Transform c in g.transform) Walk(c.gameObject, drawn);
         }
     }
 
@@ -69,9 +56,9 @@ namespace UnityEngine.EventSystems
 
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
 
-        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        public static void Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
-            if (target == null) return false;
+            if (target == null) return;
             var handlers = new List<T>();
             foreach (Component c in target.components)
                 if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);
@@ -80,7 +67,6 @@ namespace UnityEngine.EventSystems
                 try { functor(h, eventData); }
                 catch (Exception e) { PlayerLoop.Report(e); }
             }
-            return handlers.Count > 0;
         }
     }
 }

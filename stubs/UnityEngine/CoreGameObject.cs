@@ -12,8 +12,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -27,7 +25,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeFlag;
         public bool activeInHierarchy => activeFlag && !asset && !dying && (rt.parentT == null || rt.parentT.go.activeInHierarchy);
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {
@@ -42,8 +39,7 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type)) return rt;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
@@ -63,8 +59,6 @@ namespace UnityEngine
             foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-
-        public T[] GetComponents<T>() => components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {

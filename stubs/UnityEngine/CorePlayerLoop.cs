@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float unscaledTime => (float)PlayerLoop.unscaledD;
         public static float realtimeSinceStartup => (float)PlayerLoop.unscaledD;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount => PlayerLoop.frame;
     }
 
     public static partial class PlayerLoop
@@ -26,7 +25,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
-        internal static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
+        internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static double timeD, unscaledD;
         internal static int frame;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -56,9 +55,9 @@ namespace UnityEngine
             try { onTick?.Invoke(); } catch (Exception e) { Report(e); }
             Call("LateUpdate");
             RunCoroutines(true);
-            var due = destroyQueue.FindAll(d => d.Value <= timeD);
-            destroyQueue.RemoveAll(d => d.Value <= timeD);
-            foreach (var d in due) Object.DestroyImmediate(d.Key);
+            Object[] due = destroyQueue.ToArray();
+            destroyQueue.Clear();
+            foreach (Object o in due) Object.DestroyImmediate(o);
             PlayerPrefs.Flush();
             Input.EndFrame();
         }
@@ -69,17 +68,16 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) Step(dt);
         }
 
-        public static bool Click(GameObject go)
+        public static void Click(GameObject go)
         {
             var data = new PointerEventData(EventSystem.current)
             {
                 position = go.transform.position,
-                pointerPress = go,
                 pointerCurrentRaycast = new RaycastResult { gameObject = go }
             };
             GameObject target = go;
             while (target.transform.parent != null && target.GetComponent<IPointerClickHandler>() == null) target = target.transform.parent.gameObject;
-            return ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
+            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
         }
 
         public static void PressKey(KeyCode key) => Input.pending.Add(key);

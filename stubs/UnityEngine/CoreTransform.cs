@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's Transform and RectTransform (world position = parent's + local).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -9,26 +8,24 @@ namespace UnityEngine
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
-        Vector3 lp, le, ls = Vector3.one;
+        Vector3 le;
         Quaternion lr = Quaternion.identity;
 
-        public Vector3 localPosition { get => lp; set => lp = value; }
+        public Vector3 localPosition { get; set; }
         public Vector3 position
         {
-            get => parentT == null ? lp : parentT.position + lp;
-            set => lp = parentT == null ? value : value - parentT.position;
+            get => parentT == null ? localPosition : parentT.position + localPosition;
+            set => localPosition = parentT == null ? value : value - parentT.position;
         }
-        public Quaternion localRotation { get => lr; set { lr = value; le = value.eulerAngles; } }
         public Vector3 localEulerAngles { get => le; set { le = value; lr = Quaternion.Euler(value); } }
         public Quaternion rotation
         {
             get => parentT == null ? lr : parentT.rotation * lr;
-            set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
+            set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; le = lr.eulerAngles; }
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localScale { get => ls; set => ls = value; }
+        public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent { get => parentT; set => SetParent(value, true); }
+        public Transform parent => parentT;
         public int childCount => children.Count;
 
         public void SetParent(Transform parent) => SetParent(parent, true);
@@ -47,11 +44,7 @@ namespace UnityEngine
             PlayerLoop.SyncTree(go);
         }
 
-        public Transform GetChild(int index)
-        {
-            if (index < 0 || index >= children.Count) throw new ArgumentOutOfRangeException(nameof(index), "Transform child out of bounds");
-            return children[index];
-        }
+        public Transform GetChild(int index) => children[index];
 
         public Transform Find(string n)
         {
@@ -64,13 +57,11 @@ namespace UnityEngine
             return t;
         }
 
-        public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
-        public void SetAsFirstSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(0, this); } }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         internal void CopyFrom(Transform t)
         {
-            lp = t.lp; le = t.le; lr = t.lr; ls = t.ls;
+            localPosition = t.localPosition; le = t.le; lr = t.lr; localScale = t.localScale;
             if (this is RectTransform r && t is RectTransform o) r.sizeDelta = o.sizeDelta;
         }
     }

@@ -1,6 +1,5 @@
 // Stands in for the Unity engine's Debug, Screen, Camera, Animator, renderers, colliders and assets.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -17,9 +16,9 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float depth, fieldOfView = 60;
-        public static Camera main => Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.CompareTag("MainCamera"));
-        float Scale(float z) => Screen.height / 2f / (z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2));
+        public float depth;
+        public static Camera main => Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.gameObject.tag == "MainCamera");
+        static float Scale(float z) => Screen.height / 2f / (z * (float)Math.Tan(30 * Mathf.Deg2Rad));
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             Vector3 d = Quaternion.Inverse(transform.rotation) * (p - transform.position);
@@ -35,27 +34,21 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        readonly string name;
-        public readonly float normalizedTime;
-        public AnimatorStateInfo(string name, float normalizedTime) { this.name = name; this.normalizedTime = normalizedTime; }
-        public bool IsName(string stateName) => name == stateName;
+        public float normalizedTime;
     }
 
     public class Animator : Behaviour
     {
         public float speed = 1;
-        readonly HashSet<string> triggers = new HashSet<string>();
-        string state = "";
         float stateTime, lastTime = float.NaN;
-        public void Play(string stateName) { state = stateName; stateTime = 0; lastTime = Time.time; }
+        public void Play(string stateName) { stateTime = 0; lastTime = Time.time; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             if (!float.IsNaN(lastTime) && isActiveAndEnabled) stateTime += (Time.time - lastTime) * speed;
             lastTime = Time.time;
-            return new AnimatorStateInfo(state, stateTime);
+            return new AnimatorStateInfo { normalizedTime = stateTime };
         }
-        public void SetTrigger(string name) => triggers.Add(name);
-        public bool GetBool(string name) => triggers.Contains(name);
+        public void SetTrigger(string name) { }
     }
 
     public abstract class StateMachineBehaviour : Object
@@ -88,7 +81,5 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { this.text = text; }
     }
 }

@@ -1,28 +1,12 @@
-// Stands in for the Unity engine's UI: UnityEngine.UI, UnityEngine.Events, Canvas and CanvasGroup.
+// Stands in for the Unity engine's UI: UnityEngine.UI, Canvas and CanvasGroup.
 using System;
-using System.Collections.Generic;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
-
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-
-    public class UnityEvent
-    {
-        readonly List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
-        public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
-    }
-}
 
 namespace UnityEngine
 {
     public class CanvasGroup : Behaviour
     {
-        [SerializeField] float m_Alpha = 1;
-        public bool interactable = true;
+        float m_Alpha = 1;
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
     }
 
@@ -39,53 +23,33 @@ namespace UnityEngine.UI
         public Color color = Color.white;
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         Sprite overrideValue;
-        [SerializeField] float m_FillAmount = 1;
+        float m_FillAmount = 1;
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get => overrideValue ? overrideValue : sprite; set => overrideValue = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Texture texture { get; set; }
     }
 
-    public class Selectable : MonoBehaviour
+    public class Button : MonoBehaviour, IPointerClickHandler
     {
-        public bool interactable = true;
-        public bool IsInteractable()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                CanvasGroup g = t.GetComponent<CanvasGroup>();
-                if (g && g.enabled && !g.interactable) return false;
-            }
-            return interactable;
-        }
-        protected bool Clickable() => isActiveAndEnabled && IsInteractable();
+        public void OnPointerClick(PointerEventData eventData) { }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Toggle : MonoBehaviour, IPointerClickHandler
     {
-        public class ButtonClickedEvent : UnityEvent { }
-        ButtonClickedEvent clicked;
-        public ButtonClickedEvent onClick { get => clicked ??= new ButtonClickedEvent(); set => clicked = value; }
-        public void OnPointerClick(PointerEventData eventData) { if (Clickable()) onClick.Invoke(); }
-    }
-
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        [SerializeField] bool m_IsOn;
+        bool m_IsOn;
         public ToggleGroup group;
         public bool isOn
         {
@@ -94,19 +58,18 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                if (group && group.isActiveAndEnabled && isActiveAndEnabled && (m_IsOn || !group.allowSwitchOff && !group.AnyTogglesOn()))
+                if (group && group.isActiveAndEnabled && isActiveAndEnabled && (m_IsOn || !group.AnyTogglesOn()))
                 {
                     m_IsOn = true;
                     group.NotifyToggleOn(this);
                 }
             }
         }
-        public void OnPointerClick(PointerEventData eventData) { if (Clickable()) isOn = !isOn; }
+        public void OnPointerClick(PointerEventData eventData) => isOn = !isOn;
     }
 
     public class ToggleGroup : MonoBehaviour
     {
-        public bool allowSwitchOff;
         Toggle[] Members() => Array.FindAll(FindObjectsOfType<Toggle>(), t => t.group == this && t.enabled);
         public bool AnyTogglesOn() => Array.Exists(Members(), t => t.isOn);
         public void NotifyToggleOn(Toggle toggle) { foreach (Toggle t in Members()) if (t != toggle) t.isOn = false; }

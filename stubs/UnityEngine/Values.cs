@@ -3,7 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    [Serializable]
     public struct Vector2
     {
         public float x, y;
@@ -14,37 +13,33 @@ namespace UnityEngine
         public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
-    [Serializable]
     public struct Vector3
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public float sqrMagnitude => x * x + y * y + z * z;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
+        public static bool operator ==(Vector3 a, Vector3 b) { Vector3 d = a - b; return d.x * d.x + d.y * d.y + d.z * d.z < 1e-10f; }
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
-    [Serializable]
     public struct Quaternion
     {
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-        public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-        public static Quaternion Euler(float ex, float ey, float ez)
+        public static Quaternion Euler(Vector3 e)
         {
-            float h = Mathf.Deg2Rad / 2, cx = Mathf.Cos(ex * h), sx = Mathf.Sin(ex * h), cy = Mathf.Cos(ey * h),
-                sy = Mathf.Sin(ey * h), cz = Mathf.Cos(ez * h), sz = Mathf.Sin(ez * h);
+            float h = Mathf.Deg2Rad / 2, cx = Mathf.Cos(e.x * h), sx = Mathf.Sin(e.x * h), cy = Mathf.Cos(e.y * h),
+                sy = Mathf.Sin(e.y * h), cz = Mathf.Cos(e.z * h), sz = Mathf.Sin(e.z * h);
             return new Quaternion(cy * sx * cz + sy * cx * sz, sy * cx * cz - cy * sx * sz,
                 cy * cx * sz - sy * sx * cz, cy * cx * cz + sy * sx * sz);
         }
@@ -70,19 +65,13 @@ namespace UnityEngine
         }
     }
 
-    [Serializable]
     public struct Color
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1) { }
-        public static Color white => new Color(1, 1, 1);
-        public static Color red => new Color(1, 0, 0);
-        public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-        public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-        public static bool operator !=(Color x, Color y) => !(x == y);
-        public override bool Equals(object o) => o is Color c && this == c;
-        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
+        public static Color white => new Color(1, 1, 1, 1);
+        public static Color red => new Color(1, 0, 0, 1);
+        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
@@ -94,7 +83,6 @@ namespace UnityEngine
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
         public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0, length);
         public static float PingPong(float t, float length) => length - Abs(Repeat(t, length * 2) - length);
@@ -107,8 +95,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        static int seedValue;
-        public static int seed { get => seedValue; set { seedValue = value; rng = new System.Random(value); } }
+        public static int seed { set => rng = new System.Random(value); }
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
         public static float Range(float min, float max) => min + (max - min) * (float)rng.NextDouble();
     }
