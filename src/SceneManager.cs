@@ -58,9 +58,8 @@ public class SceneManager : MonoBehaviour
         {
             foreach (GameObject e in lm.LevelEnemys)
             {
-                if (e != null) Destroy(e);
+                if (e != null) { Destroy(e); lm.curLevelEnemyKillCnt++; }
             }
-            lm.curLevelEnemyKillCnt += lm.LevelEnemys.Count;
             lm.LevelEnemys.Clear();
             panel.HideKoWorld();
         }, fatalTm);
