@@ -94,9 +94,9 @@ public class PanelSelectAoteman : MonoBehaviour
             }
             else if (row.costDaimond > 0)
             {
-                if (!Pay(ItemIdEnum.ZuanShi, row.costDaimond, 3, forItem, left)) break;
+                if (!Pay(ItemIdEnum.ZuanShi, row.costDaimond, 3, forItem, () => RoleLevelUp(left))) break;
             }
-            else if (!Pay(ItemIdEnum.JinBi, row.costCoin, 2, forItem, left)) break;
+            else if (!Pay(ItemIdEnum.JinBi, row.costCoin, 2, forItem, () => RoleLevelUp(left))) break;
             player.level = (int)player.level + 1;
             player.stageI = Row(hero, player.level).stars;
             done++;
@@ -111,12 +111,13 @@ public class PanelSelectAoteman : MonoBehaviour
         }
     }
 
-    bool Pay(ItemIdEnum item, int cost, int buyKind, ItemIdEnum forItem, int left)
+    // Spends cost, or opens the buy pop-up for the shortfall with resume to run after a purchase.
+    internal static bool Pay(ItemIdEnum item, int cost, int buyKind, ItemIdEnum forItem, Action resume)
     {
         int lack = cost - Have(item);
         if (lack > 0)
         {
-            OpenBuy(buyKind, lack, () => RoleLevelUp(left));
+            OpenBuy(buyKind, lack, resume);
             return false;
         }
         if (cost > 0) Payment.Instance.UseItem(item, cost, forItem);
@@ -143,14 +144,14 @@ public class PanelSelectAoteman : MonoBehaviour
         return ConfigData.Instance().roleConfigData[hero][level];
     }
 
-    static int Have(ItemIdEnum item)
+    internal static int Have(ItemIdEnum item)
     {
         return Payment.Instance.GetItem(item).Count;
     }
 
-    static void OpenBuy(int buyKind, int num, Action action)
+    internal static void OpenBuy(int buyKind, int num, Action action, params object[] args)
     {
         Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelTanChu);
-        Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>().InitBuy(buyKind, num, action);
+        Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>().InitBuy(buyKind, num, action, args);
     }
 }

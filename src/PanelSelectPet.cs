@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -80,19 +79,19 @@ public class PanelSelectPet : MonoBehaviour
             if (row.costFragment > 0)
             {
                 ItemIdEnum fragment = dm.GetFragmentId(petI);
-                int lack = row.costFragment - Have(fragment);
+                int lack = row.costFragment - PanelSelectAoteman.Have(fragment);
                 if (lack > 0)
                 {
-                    OpenBuy(5, lack, () => PetLevelUp(left), new TempUse { curSelect = petI, itemIdEnum = fragment });
+                    PanelSelectAoteman.OpenBuy(5, lack, () => PetLevelUp(left), new TempUse { curSelect = petI, itemIdEnum = fragment });
                     break;
                 }
                 Payment.Instance.UseItem(fragment, row.costFragment, forItem);
             }
             else if (row.costDiamond > 0)
             {
-                if (!Pay(ItemIdEnum.ZuanShi, row.costDiamond, 3, forItem, left)) break;
+                if (!PanelSelectAoteman.Pay(ItemIdEnum.ZuanShi, row.costDiamond, 3, forItem, () => PetLevelUp(left))) break;
             }
-            else if (!Pay(ItemIdEnum.JinBi, row.costCoin, 2, forItem, left)) break;
+            else if (!PanelSelectAoteman.Pay(ItemIdEnum.JinBi, row.costCoin, 2, forItem, () => PetLevelUp(left))) break;
             pet.petLevel = (int)pet.petLevel + 1;
             pet.petStageI = Row(petI, pet.petLevel).stars;
             done++;
@@ -104,31 +103,8 @@ public class PanelSelectPet : MonoBehaviour
         if (panelPetUpdate.gameObject.activeInHierarchy) panelPetUpdate.SwitchPower();
     }
 
-    bool Pay(ItemIdEnum item, int cost, int buyKind, ItemIdEnum forItem, int left)
-    {
-        int lack = cost - Have(item);
-        if (lack > 0)
-        {
-            OpenBuy(buyKind, lack, () => PetLevelUp(left));
-            return false;
-        }
-        if (cost > 0) Payment.Instance.UseItem(item, cost, forItem);
-        return true;
-    }
-
     static Pet_Data Row(int petI, int level)
     {
         return ConfigData.Instance().petConfigData[petI][level];
-    }
-
-    static int Have(ItemIdEnum item)
-    {
-        return Payment.Instance.GetItem(item).Count;
-    }
-
-    static void OpenBuy(int buyKind, int num, Action action, params object[] args)
-    {
-        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelTanChu);
-        Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>().InitBuy(buyKind, num, action, args);
     }
 }
