@@ -126,7 +126,6 @@ public class LevelManger : MonoBehaviour
         }
 
         GameManager.Instance.gamestate = GameState.GameRun;
-        if (ui.panelGame != null) DestroyImmediate(ui.panelGame.gameObject);
         ui.OpenUI(EnumUIType.GamePanel);
     }
 }

@@ -42,7 +42,10 @@ public class UIManager
     {
         GameObject go = GetUIObject(type);
         if (go == null) return;
+        // A closed panel is gone: the next OpenUI makes a fresh one from its prefab.
+        uiObjects.Remove(type);
         go.SetActive(false);
+        Object.Destroy(go);
         // Closing the current panel (a pop-up) makes the last opened panel still shown current again.
         if (Singleton<Version>.mInstance.curUIType != type) return;
         for (int i = opened.Count - 1; i >= 0; i--)

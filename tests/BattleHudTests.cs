@@ -82,6 +82,17 @@ public class BattleHudTests
         Assert.Equal(0f, p.imgSkillCD[0].fillAmount);
         p.OnClickSkill(0);
         Assert.Equal(PlayerStateType.Skill, hero.stateType);
+
+        // The top bar's energy pop-up pauses the battle at each opening.
+        TopCompent top = Boot.Panel(EnumUIType.Top).GetComponent<TopCompent>();
+        for (int i = 0; i < 2; i++)
+        {
+            PlayerLoop.Click(top.btnEnergy.gameObject);
+            PlayerLoop.Step();
+            Assert.Equal(0f, Time.timeScale);
+            Boot.Panel(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>().OnClickBack();
+            Assert.Equal(1f, Time.timeScale);
+        }
         Assert.Empty(PlayerLoop.errors);
     }
 

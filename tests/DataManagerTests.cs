@@ -247,7 +247,7 @@ public class DataManagerTests
         for (int i = 0; i < 4; i++) IMO.IMOAds.THIS.CallShowVideoReward(-2);
         Assert.Equal(15 + 80, Count(ItemIdEnum.ZuanShi));
         Assert.Equal(Dm.appointVideoCntConfig, PlayerPrefs.GetInt("curAppointPanelShowCnt"));
-        Assert.Equal("x20", award.items[0].textNum.text);
+        Assert.Equal("x20", Boot.Panel(EnumUIType.PanelGetNew).GetComponent<PanelGetNew>().items[0].textNum.text);
         PlayerLoop.Step();
         Assert.Empty(PlayerLoop.errors);
     }

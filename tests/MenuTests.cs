@@ -22,6 +22,7 @@ public class MenuTests
     static PanelTanChu TanChu(int kind, int num, System.Action action = null, params object[] p)
     {
         UI.OpenUI(EnumUIType.PanelTanChu);
+        PlayerLoop.Step();
         PanelTanChu tan = Comp<PanelTanChu>(EnumUIType.PanelTanChu);
         tan.InitBuy(kind, num, action, p);
         return tan;
@@ -88,11 +89,13 @@ public class MenuTests
         // Shown again before a start, the intro plays again; after a start it is skipped.
         UI.OpenUI(EnumUIType.PanelMain);
         PlayerLoop.Step();
+        main = Comp<PanelMain>(EnumUIType.PanelMain);
         Assert.False(main.allButton[0].activeSelf);
         main.OnClickStart();
         UI.CloseUI(EnumUIType.PanelSelectAoteman);
         UI.OpenUI(EnumUIType.PanelMain);
         PlayerLoop.Step();
+        main = Comp<PanelMain>(EnumUIType.PanelMain);
         Assert.True(main.allButton[0].activeSelf);
         Assert.Equal("xunhuan", main.spineAnim.AnimationName);
         main.OnClickStart();
@@ -169,7 +172,7 @@ public class MenuTests
         // Exit keeps the stored scheme; once a chapter is passed it starts no tutorial.
         UI.CloseUI(EnumUIType.PanelTutorial);
         DataManager.Instance.savePassChapterI = 1;
-        UI.OpenUI(EnumUIType.PanelChangeMode);
+        mode = Boot.Open<PanelChangeMode>(EnumUIType.PanelChangeMode);
         PlayerLoop.Click(mode.togCross.gameObject);
         PlayerLoop.Click(mode.btnExit.gameObject);
         Assert.False(Open(EnumUIType.PanelChangeMode));
@@ -294,7 +297,7 @@ public class MenuTests
         Assert.False(TimeScale.GetCurIsPause());
         Assert.Equal(30, Count(ItemIdEnum.ZuanShi));
         Assert.Equal(30, EnargyManager.self.CurEnargy);
-        TanChu(3, 200);
+        tan = TanChu(3, 200);
         Assert.Equal(string.Format(L("钻石不足，是否花费{0}元购买715钻石？"), Price(ItemIdEnum.ZuanShi888)), tan.textContent.text);
 
         // Paid: the 165 pack is granted, then the energy purchase it was opened for goes through.
@@ -321,7 +324,7 @@ public class MenuTests
         foreach (int kind in new[] { 1, 4, 6 })
         {
             bool closedFirst = false;
-            TanChu(kind, 3, () => closedFirst = !Open(EnumUIType.PanelTanChu));
+            tan = TanChu(kind, 3, () => closedFirst = !Open(EnumUIType.PanelTanChu));
             if (kind == 4) Assert.Contains(">150<", tan.textContent.text);
             PlayerLoop.Click(tan.btnBuyCoin.gameObject);
             Assert.True(closedFirst);
@@ -338,13 +341,13 @@ public class MenuTests
         SetCount(ItemIdEnum.DianZiGeMoLaSuiPian, 2);
         var use = new TempUse { curSelect = 0, itemIdEnum = ItemIdEnum.DianZiGeMoLaSuiPian };
         bool done = false;
-        TanChu(5, 3, () => done = true, use);
+        tan = TanChu(5, 3, () => done = true, use);
         Assert.Contains(L("电子哥莫拉碎片"), tan.textContent.text);
         PlayerLoop.Click(tan.btnBuyCoin.gameObject);
         Assert.True(done);
         Assert.Equal(2, Count(ItemIdEnum.AoTeShuiJing));
         Assert.Equal(5, Count(ItemIdEnum.DianZiGeMoLaSuiPian));
-        TanChu(5, 3, () => done = false, use);
+        tan = TanChu(5, 3, () => done = false, use);
         Assert.Equal(L("碎片不足,碎片可在关卡中获得,也可直接购买此宠物"), tan.textContent.text);
         PlayerLoop.Click(tan.btnBuyCoin.gameObject);
         Assert.True(done);
