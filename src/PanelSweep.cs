@@ -49,6 +49,7 @@ public class PanelSweep : MonoBehaviour {
         EventTriggerListener.Get(btnSweepTen.gameObject).SetEventHandle(EnumTouchEventType.OnClick, OnButtonClick);
         EventTriggerListener.Get(btnAgain.gameObject).SetEventHandle(EnumTouchEventType.OnClick, OnButtonClick);
         EventTriggerListener.Get(btnGiveUp.gameObject).SetEventHandle(EnumTouchEventType.OnClick, OnButtonClick);
+        EventTriggerListener.Get(btnBack.gameObject).SetEventHandle(EnumTouchEventType.OnClick, OnButtonClick);
 
         sweepEnergy = 1;
         sweepTime = 0;
@@ -63,6 +64,21 @@ public class PanelSweep : MonoBehaviour {
 
         ClearItem();
 	}
+
+    void OnEnable() {
+        Singleton<UIManager>.mInstance.PanelAction.Add(OnClickBack);
+    }
+
+    void OnDisable() {
+        if (Singleton<UIManager>.mInstance.PanelAction.Count >= 1)
+            Singleton<UIManager>.mInstance.PanelAction.RemoveAt(Singleton<UIManager>.mInstance.PanelAction.Count - 1);
+    }
+
+    public void OnClickBack() {
+        SoundManager.self.SetEffectAC(SoundManager.self.exit);
+        Singleton<UIManager>.mInstance.CloseUI(EnumUIType.PanelChapterGoal);
+        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelSelectChapter);
+    }
 
     void ClearItem() {
         for (int i = 0; i < 10; i++) {
@@ -114,6 +130,9 @@ public class PanelSweep : MonoBehaviour {
         }
         else if (go == btnGiveUp.gameObject) {
             OnClickGiveUp();
+        }
+        else if (go == btnBack.gameObject) {
+            OnClickBack();
         }
     }
 
@@ -190,8 +209,8 @@ public class PanelSweep : MonoBehaviour {
         StopAllCoroutines();
         sweep.gameObject.SetActive(false);
         sweepSuccess.gameObject.SetActive(false);
-        // This calls Init(1) on the pop-up without opening it, so PanelTanChu must already be
-        // loaded.
+        // Opens the pop-up on its first page.
+        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelTanChu);
         Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>().Init(1);
     }
 

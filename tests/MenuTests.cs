@@ -195,7 +195,13 @@ public class MenuTests
         Assert.True(Open(EnumUIType.PanelChapterGoal));
         Assert.False(Open(EnumUIType.PanelLoading) || Open(EnumUIType.PanelSelectChapter));
 
-        UI.OpenUI(EnumUIType.PanelSelectChapter);
+        // The back key leads from the goal to chapter select, and from there to the hero screen.
+        Back();
+        Assert.False(Open(EnumUIType.PanelChapterGoal));
+        Assert.True(Open(EnumUIType.PanelSelectChapter));
+        Back();
+        Assert.False(Open(EnumUIType.PanelSelectChapter));
+        Comp<PanelSelectAoteman>(EnumUIType.PanelSelectAoteman).OnClickFight();
         Comp<PanelSelectChapter>(EnumUIType.PanelSelectChapter).OnClickBoss(5);
         Assert.Equal(5, DataManager.Instance.selectChapterI);
         Assert.True(Open(EnumUIType.PanelBossChallenge));
@@ -429,9 +435,14 @@ public class MenuTests
         Assert.Equal(9, EnargyManager.self.CurEnargy);
         Assert.Equal(coins, Count(ItemIdEnum.JinBi));
         Assert.True(Comp<PanelTanChu>(EnumUIType.PanelTanChu).gObjPopUp[2].activeSelf);
+        Back();
         PlayerLoop.Click(sweep.btnGiveUp.gameObject);
         Assert.False(sweep.sweepSuccess.gameObject.activeSelf);
         Assert.True(Comp<PanelTanChu>(EnumUIType.PanelTanChu).gObjPopUp[0].activeSelf);
+        Back();
+        PlayerLoop.Click(sweep.btnBack.gameObject);
+        Assert.False(Open(EnumUIType.PanelChapterGoal));
+        Assert.True(Open(EnumUIType.PanelSelectChapter));
         Assert.Empty(PlayerLoop.errors);
     }
 
