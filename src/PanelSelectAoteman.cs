@@ -101,14 +101,39 @@ public class PanelSelectAoteman : MonoBehaviour
             player.stageI = Row(hero, player.level).stars;
             done++;
         }
-        if (done == 0) return;
-        dm.SetSaveData();
-        dm.GetPower();
+        if (done > 0) Saved();
+    }
+
+    public void OnClickBuy()
+    {
+        Buy(DataManager.Instance.GetPlayerItemId(DataManager.Instance.curPlayerI), Saved);
+    }
+
+    // Saves a change to the current hero and refreshes the screen.
+    void Saved()
+    {
+        DataManager.Instance.SetSaveData();
+        DataManager.Instance.GetPower();
         if (panelAotemanUpdate.gameObject.activeInHierarchy)
         {
             panelAotemanUpdate.UpdateDisplay();
             panelAotemanUpdate.SwitchPower();
         }
+    }
+
+    // Grants item at its shop price, then runs saved: an RMB price only when billing answers paid, a diamond price through Pay.
+    internal static void Buy(ItemIdEnum item, Action saved)
+    {
+        LPayItem price = Payment.Instance.GetPayConfigItem(item, 1, DealPayReason.CashReason);
+        Action grant = () =>
+        {
+            DataManager.Instance.AddGameItem(item, 1);
+            saved();
+        };
+        if (price.priceInRMB > 0)
+            Payment.Instance.StartBuyItem(item, (result, num, payType) => { if (result.code == PayResultCode.Success) grant(); }, true);
+        else if (price.priceInDiamond > 0 && Pay(ItemIdEnum.ZuanShi, price.priceInDiamond, 3, item, () => Buy(item, saved)))
+            grant();
     }
 
     // Spends cost, or opens the buy pop-up for the shortfall with resume to run after a purchase.

@@ -96,9 +96,19 @@ public class PanelSelectPet : MonoBehaviour
             pet.petStageI = Row(petI, pet.petLevel).stars;
             done++;
         }
-        if (done == 0) return;
-        dm.SetSaveData();
-        dm.GetPower();
+        if (done > 0) Saved();
+    }
+
+    public void OnClickBuy()
+    {
+        PanelSelectAoteman.Buy(DataManager.Instance.GetPetItemId(DataManager.Instance.curPetI), Saved);
+    }
+
+    // Saves a change to the current pet and refreshes the screen.
+    void Saved()
+    {
+        DataManager.Instance.SetSaveData();
+        DataManager.Instance.GetPower();
         UpdateDisplay();
         if (panelPetUpdate.gameObject.activeInHierarchy) panelPetUpdate.SwitchPower();
     }

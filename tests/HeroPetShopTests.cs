@@ -162,6 +162,16 @@ public class HeroPetShopTests
         PlayerLoop.Run(0.75f);
         up.OnClickLevelUp();
         Assert.Equal(1, (int)Dm._savePlayers[1].level);
+
+        // Its buy button grants it only when billing answers paid.
+        LPayment.Instance.TestAnswer = PayResultCode.Fail;
+        up.panelSelectAoteman.OnClickBuy();
+        Assert.False(Dm._savePlayers[1].isHave);
+        LPayment.Instance.TestAnswer = PayResultCode.Success;
+        up.panelSelectAoteman.OnClickBuy();
+        Assert.Equal(1, PlayerPrefs.GetInt("Player1IsHave"));
+        Assert.False(up.btnBuy.gameObject.activeSelf);
+        Assert.True(up.btnLevelUp.gameObject.activeSelf);
         Assert.Empty(PlayerLoop.errors);
     }
 
@@ -256,6 +266,17 @@ public class HeroPetShopTests
         Assert.True(pu.diamondBuyTf.gameObject.activeSelf);
         Assert.False(pu.rmbBuyTf.gameObject.activeSelf);
         Assert.Equal("680", pu.textDiamondBuy.text);
+
+        // Short of diamonds, buying opens the buy pop-up; its paid pack resumes the purchase.
+        PlayerLoop.Step();
+        ps.OnClickBuy();
+        Assert.False(Dm._savePets[3].isHave);
+        PlayerLoop.Step();
+        LPayment.Instance.TestAnswer = PayResultCode.Success;
+        Boot.Panel(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>().OnClickBuy();
+        Assert.Equal(1, PlayerPrefs.GetInt("SavePetI3IsHave"));
+        Assert.Equal(715 - 680, Have(ItemIdEnum.ZuanShi));
+        Assert.False(pu.gObjNotBuy.activeSelf);
         Assert.Empty(PlayerLoop.errors);
     }
 
