@@ -632,7 +632,7 @@ public class DataManager : MonoBehaviour
             // Hero 2 with weapon 1 reads row 7. The row is then indexed by the weapon's stage and
             // level, so weaponI must stay within 0..2.
             Equip_Data equipData = ConfigData.Instance().equipConfigData[i * 3 + Instance._savePlayers[i].weaponI][Instance._savePlayers[i].saveWeapons[Instance._savePlayers[i].weaponI].weaponStageI][Instance._savePlayers[i].saveWeapons[Instance._savePlayers[i].weaponI].weaponLevel];
-            double atk = heroData.atk * (1 + hA) + equipData.atkAdd + pL / 10;
+            double atk = heroData.atk * (1 + hA) + equipData.atkAdd + pL / 10d;
             double life = heroData.life * (1 + hA) + equipData.lifeAdd + pY / 10d;
             double critRate = heroData.critRate * (1 + hCR) + equipData.critRateAdd;
             double critDamage = heroData.critDamage * (1 + hCD) + equipData.critDamageAdd;

@@ -933,7 +933,8 @@ public class GamePanel : MonoBehaviour
         tfExit.gameObject.SetActive(false);
 
         // The continue handler sits above the pause handler from OnEnable, so the back action
-        // resumes play while the menu is open. OnClickPauseContinue pops it.
+        // resumes play while the menu or its exit dialog is open. OnClickPauseContinue,
+        // OnClickExitGiveUp and OnClickExitSure pop it.
         Singleton<UIManager>.mInstance.PanelAction.Add(() =>
         {
             OnClickPauseContinue();
@@ -988,6 +989,11 @@ public class GamePanel : MonoBehaviour
         SoundManager.self.SetEffectAC(SoundManager.self.exit);
         tfExit.gameObject.SetActive(false);
         TimeScale.SetPause(false);
+
+        if (Singleton<UIManager>.mInstance.PanelAction.Count >= 1)
+        {
+            Singleton<UIManager>.mInstance.PanelAction.RemoveAt(Singleton<UIManager>.mInstance.PanelAction.Count - 1);
+        }
     }
 
     public void OnClickExitSure()
@@ -995,6 +1001,10 @@ public class GamePanel : MonoBehaviour
         isClickExit = true;
 
         TimeScale.SetPause(false);
+        if (Singleton<UIManager>.mInstance.PanelAction.Count >= 1)
+        {
+            Singleton<UIManager>.mInstance.PanelAction.RemoveAt(Singleton<UIManager>.mInstance.PanelAction.Count - 1);
+        }
         LevelManger.Instance.isGameOver = true;
         // On exit, an unowned pet resets curPetI to 0 and an unowned hero goes back to level 1.
         // With isShiYongX, character 4 gets OriOuBuLevel back.

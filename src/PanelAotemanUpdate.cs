@@ -396,7 +396,7 @@ public class PanelAotemanUpdate : MonoBehaviour
         {
             speed = powerNum - powerNumNow <= 0 ? -3 : 3;
         }
-        while (powerNumNow != powerNum)
+        while (powerNumNow != Mathf.Clamp(powerNum, 0, 999999))
         {
             // A negative product means this step would pass the target, so the last step is cut to
             // the exact remainder and the loop ends on powerNum.
@@ -433,7 +433,7 @@ public class PanelAotemanUpdate : MonoBehaviour
         }
 
         // Digit count is floor(log10)+1, e.g. 12345 gives 5; image 0 holds the ones digit.
-        for (int i = 0; i < (int)(Mathf.Log10(powerNumNow) + 1); i++)
+        for (int i = 0; i < (int)(Mathf.Log10(Mathf.Max(powerNumNow, 1)) + 1); i++)
         {
             imgFightNum[i].gameObject.SetActive(true);
 

@@ -83,7 +83,7 @@ public class PanelLoading : MonoBehaviour
                 yield return new WaitForEndOfFrame();
                 AsyncOperation asy = new AsyncOperation();
                 asy = Application.LoadLevelAsync(sceneStr);
-                while (asy.isDone)
+                while (!asy.isDone)
                 {
                     useTime = asy.progress;
                     while (dis < useTime)
@@ -94,6 +94,7 @@ public class PanelLoading : MonoBehaviour
                         progressNum.text = ((int)(progressImg.fillAmount * 100)) + "%";
                         yield return null;
                     }
+                    yield return null;
                 }
                 // Pad the rest of the way to 1 at 0.02 per frame. From 0.5 that is 25 frames. The
                 // bar is not redrawn during this wait.

@@ -105,7 +105,7 @@ public class PanelSweep : MonoBehaviour {
                 }
             }
             else {
-                interValTm -= Time.unscaledTime;
+                interValTm -= Time.unscaledDeltaTime;
             }
         }
 	}

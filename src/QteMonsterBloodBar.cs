@@ -69,6 +69,8 @@ public class QteMonsterBloodBar : MonoBehaviour {
     }
 
     public void GetHurt(float hurt) {
+        // A running heal or trail would keep pulling its layer back to the old value.
+        StopAllCoroutines();
         // Negative damage is healing.
         if (hurt < 0) {
             AddBlood(hurt);
@@ -105,18 +107,19 @@ public class QteMonsterBloodBar : MonoBehaviour {
                 lasBarHp = lastBarHp;
             }
 
+            float end = barNum != 1 ? ((monsterHp - firstBarHp - hurt) % 1000 / lasBarHp) : ((monsterHp - hurt) / firstBarHp);
+            // A remainder of 0 above the first bar means the new bar is exactly full.
+            if (barNum != 1 && ((monsterHp - firstBarHp - hurt) % 1000) == 0) {
+                end = 1;
+            }
+
             // Unity refuses to start a coroutine on an inactive object, so the trail only animates
             // while the bar is shown.
             if (gameObject.activeInHierarchy) {
-                StartCoroutine(
-                SlowReduceBlood(barNum != 1 ? ((monsterHp - firstBarHp - hurt) % 1000 / lasBarHp) : ((monsterHp - hurt) / firstBarHp)));
+                StartCoroutine(SlowReduceBlood(end));
             }
 
-            if (((monsterHp - firstBarHp - hurt) % 1000) == 0) {
-                print(0);
-            }
-
-            imgTop.fillAmount = barNum != 1 ? ((monsterHp - firstBarHp - hurt) % 1000 / lasBarHp) : ((monsterHp - hurt) / firstBarHp);
+            imgTop.fillAmount = end;
         }
         else if (barNum == 1) {
             // The trail starts from the old top value before the top snaps down.
@@ -176,16 +179,16 @@ public class QteMonsterBloodBar : MonoBehaviour {
                 lasBarHp = lastBarHp;
             }
 
+            float end = barNum != 1 ? ((monsterHp - firstBarHp - hurt) % 1000 / lasBarHp) : ((monsterHp - hurt) / firstBarHp);
+            if (barNum != 1 && ((monsterHp - firstBarHp - hurt) % 1000) == 0) {
+                end = 1;
+            }
+
             if (gameObject.activeInHierarchy) {
-                StartCoroutine(
-               SlowAddBlood(barNum != 1 ? ((monsterHp - firstBarHp - hurt) % 1000 / lasBarHp) : ((monsterHp - hurt) / firstBarHp)));
+                StartCoroutine(SlowAddBlood(end));
             }
 
-            if (((monsterHp - firstBarHp - hurt) % 1000) == 0) {
-                print(0);
-            }
-
-            imgMiddle.fillAmount = (monsterHp - firstBarHp - hurt) % 1000 / lasBarHp;
+            imgMiddle.fillAmount = end;
         }
         else if (barNum == 1) {
             imgTop.fillAmount = imgTop.fillAmount;
@@ -204,7 +207,7 @@ public class QteMonsterBloodBar : MonoBehaviour {
             }
 
             if (gameObject.activeInHierarchy) {
-                StartCoroutine(SlowAddBlood((monsterHp - hurt - firstBarHp) % 1000 / lasBarHp));
+                StartCoroutine(SlowAddBlood(((monsterHp - hurt - firstBarHp) % 1000) == 0 ? 1 : (monsterHp - hurt - firstBarHp) % 1000 / lasBarHp));
             }
 
             imgMiddle.fillAmount = (monsterHp - hurt - firstBarHp) % 1000 / lasBarHp;
@@ -244,6 +247,7 @@ public class QteMonsterBloodBar : MonoBehaviour {
             return;
         }
 
+        imgButtom.gameObject.SetActive(true);
         switch (barNum % 4) {
             case 0:
                 imgButtom.color = gamePanel.color[3];

@@ -76,7 +76,7 @@ public class SelectManager : MonoBehaviour
     /// </summary>
     public void StartAoteman()
     {
-        if (uiPlayers.Length == 0)
+        if (uiPlayers[DataManager.Instance.curPlayerI] == null)
         {
             // Arms the come-in animation, which ChangeRole plays once and then disarms.
             isPlayCamera = true;
@@ -398,9 +398,12 @@ public class SelectManager : MonoBehaviour
                 uiPets[DataManager.Instance.curPetI].transform.DOScale(new Vector3(1, 1, 1), 0.3f);
             }
         }
-        // These two lines run whatever panel is current.
-        uiPets[DataManager.Instance.curPetI].objPetQ.SetActive(true);
-        uiPets[DataManager.Instance.curPetI].objPetBig.SetActive(false);
+        // These two lines run whatever panel is current, once the pet has been spawned.
+        if (uiPets[DataManager.Instance.curPetI] != null)
+        {
+            uiPets[DataManager.Instance.curPetI].objPetQ.SetActive(true);
+            uiPets[DataManager.Instance.curPetI].objPetBig.SetActive(false);
+        }
 
     }
 

@@ -277,8 +277,8 @@ public class ShopItem : MonoBehaviour {
         }
 
         objBuyEffect.gameObject.SetActive(true);
-        // Hides the effect after Tool.SetCoroutine's delay of 1, unless the entry is inactive by
-        // then.
+        // Hides the effect after Tool.SetCoroutine's delay of 1. If the entry is deactivated first,
+        // OnDisable hides it instead.
         Tool.SetCoroutine(this, () => {
             if (gameObject.activeInHierarchy) {
                 objBuyEffect.gameObject.SetActive(false);
@@ -391,7 +391,7 @@ public class ShopItem : MonoBehaviour {
 
 
     private void OnDisable() {
-        
+        objBuyEffect.gameObject.SetActive(false);
     }
 
     void HandleIMORewardShopItem(int imoType) {

@@ -175,7 +175,9 @@ public class BattleHudTests
         p.OnClickExitGiveUp();
         Assert.False(p.tfExit.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
-        p.OnClickPause();
+        PlayerLoop.PressKey(KeyCode.Escape);
+        PlayerLoop.Step();
+        Assert.True(p.tfPause.gameObject.activeSelf);
         p.OnClickPauseExit();
         p.OnClickExitSure();
         Assert.True(Open(EnumUIType.PanelLoading));
@@ -184,6 +186,7 @@ public class BattleHudTests
         Assert.False(Open(EnumUIType.GamePanel) || Open(EnumUIType.PanelLoading));
         Assert.Equal(0, Dm.curPetI);
         Assert.Equal(1, (int)Dm._savePlayers[2].level);
+        Assert.DoesNotContain(Singleton<UIManager>.mInstance.PanelAction, a => a.Target == (object)p);
         Assert.Empty(PlayerLoop.errors);
     }
 
@@ -633,6 +636,23 @@ public class BattleHudTests
         Assert.Same(q.spNum[1], q.imgNum[0].overrideSprite);
         Assert.Same(q.spNum[2], q.imgNum[1].overrideSprite);
         Assert.False(q.imgNum[2].gameObject.activeSelf);
+        // 5189 down to 5000 leaves bar 5 exactly full.
+        q.GetHurt(189);
+        Assert.Equal(1f, q.imgTop.fillAmount);
+        Assert.Equal(1f, q.imgMiddle.fillAmount);
+        // A hit during a heal's rise is not undone by it.
+        q.GetHurt(-500);
+        q.GetHurt(400);
+        PlayerLoop.Run(1f);
+        Assert.Equal(0.2f, q.imgTop.fillAmount, 3);
+        // Down to the last bar and healed above it, the next bar shows underneath again.
+        q.GetHurt(4500);
+        Assert.False(q.imgButtom.gameObject.activeSelf);
+        q.GetHurt(-1000);
+        Assert.True(q.imgButtom.gameObject.activeSelf);
+        q.GetHurt(-400);
+        PlayerLoop.Run(2.1f);
+        Assert.Equal(1f, q.imgTop.fillAmount);
         Assert.Empty(PlayerLoop.errors);
     }
 

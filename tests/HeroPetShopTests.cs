@@ -400,6 +400,7 @@ public class HeroPetShopTests
         SelectManager sm = SelectManager.self;
         UIRole hero0 = sm.uiPlayers[0];
         Assert.Single(Array.FindAll(sm.uiPlayers, r => r != null));
+        Assert.Equal(EnumTotalStateMachine.comeIn, hero0.playerStateEnum);
         Assert.True(hero0.gameObject.activeSelf);
         Assert.True(sm.cameraTf.gameObject.activeSelf);
         Assert.InRange(sm.cameraTf.position.z, -2.2f, -0.01f);
@@ -434,6 +435,11 @@ public class HeroPetShopTests
         PlayerLoop.Step();
         Assert.True(sm.uiPets[0].gameObject.activeSelf);
         Assert.False(sm.uiPets[3].gameObject.activeSelf);
+        // Leaving before the next pet appears leaves its slot empty.
+        ps.OnClickSwitch(1);
+        ps.OnClickBack();
+        PlayerLoop.Step();
+        Assert.Null(sm.uiPets[1]);
         Assert.Empty(PlayerLoop.errors);
     }
 

@@ -114,9 +114,10 @@ public class MenuTests
         loading.StartCoroutine(loading.LoadScene("Clear"));
         PlayerLoop.Run(0.25f);
         Assert.Equal("32%", loading.progressNum.text);
-        // The buffering bar stops near 1; the padding that follows is not drawn.
-        PlayerLoop.Run(0.6f);
-        Assert.Equal("99%", loading.progressNum.text);
+        // After the buffering bar, the bar shows the load's progress (0.3 when first read); the padding that
+        // follows is not drawn.
+        PlayerLoop.Run(1.15f);
+        Assert.Equal("30%", loading.progressNum.text);
         Assert.Equal(GameState.GameRun, GameManager.Instance.gamestate);
         PlayerLoop.Run(1f);
         Assert.Equal(GameState.ChooseRole, GameManager.Instance.gamestate);
@@ -426,6 +427,11 @@ public class MenuTests
         Assert.Equal(dust, Count(ItemIdEnum.XingZhiChen));
         Assert.Equal(1366f, sweep.things.sizeDelta.y, 1);
         Assert.Equal(L("第一次奖励"), sweep.firstGetText.text);
+        // The list scrolls a step every 10 seconds.
+        PlayerLoop.Run(1f);
+        Assert.Equal(0f, sweep.things.localPosition.y);
+        PlayerLoop.Run(10f);
+        Assert.Equal(64f, sweep.things.localPosition.y);
 
         PlayerLoop.Click(sweep.btnAgain.gameObject);
         Assert.Equal(10, EnargyManager.self.CurEnargy);
