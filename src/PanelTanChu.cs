@@ -58,14 +58,14 @@ public class PanelTanChu : MonoBehaviour {
             OnClickBack();
         });
         // The video reward callback is handled only while the pop-up is enabled.
-        IMO.IMOAds.THIS.acIMOVideoRewarded += HandleRewardFromZALDATO;
+        IMO.IMOAds.THIS.acIMOVideoRewarded += HandleRewardFromIMO;
     }
 
     void OnDisable() {
         if (Singleton<UIManager>.mInstance.PanelAction.Count >= 1) {
             Singleton<UIManager>.mInstance.PanelAction.RemoveAt(Singleton<UIManager>.mInstance.PanelAction.Count - 1);
         }
-        IMO.IMOAds.THIS.acIMOVideoRewarded -= HandleRewardFromZALDATO;
+        IMO.IMOAds.THIS.acIMOVideoRewarded -= HandleRewardFromIMO;
     }
 
     // Update is called once per frame
@@ -101,7 +101,7 @@ public class PanelTanChu : MonoBehaviour {
         // (kind 5).
         if (buyKind == 2) {
             if (DataManager.Instance.curJinBiTanChuangVideoShowCnt < DataManager.Instance.JinBiTanChuangVideoShowCntConfig) {
-                Debug.LogError("ZALDATO-PanelTanChu-OnClickWatchVideo:____ID: -3 vs Action: GetVideoAward");
+                Debug.LogError("IMO-PanelTanChu-OnClickWatchVideo:____ID: -3 vs Action: GetVideoAward");
                 IMO.IMOAds.THIS.CallShowVideoReward(-3);
             }
             else {
@@ -110,7 +110,7 @@ public class PanelTanChu : MonoBehaviour {
         }
         else if (buyKind == 1 || buyKind == 3 || buyKind == 4 || buyKind == 6) {
             if (DataManager.Instance.curZuanShiTanChuangVideoShowCnt < DataManager.Instance.ZuanShiTanChuangVideoShowCntConfig) {
-                Debug.LogError("ZALDATO-PanelTanChu-OnClickWatchVideo:____ID: -4 vs Action: GetVideoAward");
+                Debug.LogError("IMO-PanelTanChu-OnClickWatchVideo:____ID: -4 vs Action: GetVideoAward");
                 IMO.IMOAds.THIS.CallShowVideoReward(-4);
             }
             else {
@@ -119,7 +119,7 @@ public class PanelTanChu : MonoBehaviour {
         }
         else if (buyKind == 5) {
             if (DataManager.Instance.curFragmentTanChuangVideoShowCnt < DataManager.Instance.FragmentTanChuangVideoShowCntConfig) {
-                Debug.LogError("ZALDATO-PanelTanChu-OnClickWatchVideo:____ID: -5 vs Action: GetVideoAward");
+                Debug.LogError("IMO-PanelTanChu-OnClickWatchVideo:____ID: -5 vs Action: GetVideoAward");
                 IMO.IMOAds.THIS.CallShowVideoReward(-5);
             }
             else {
@@ -447,8 +447,8 @@ public class PanelTanChu : MonoBehaviour {
         return str;
     }
 
-    void HandleRewardFromZALDATO(int zaldatoType) {
-        switch (zaldatoType) {
+    void HandleRewardFromIMO(int imoType) {
+        switch (imoType) {
             case -3:
                 this.GetVideoAward();
                 break;
