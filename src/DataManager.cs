@@ -1870,7 +1870,6 @@ public class DataManager : MonoBehaviour
             ShopItem._instance.BuyEffect();
             ShopItem._instance.itemGetNews.Clear();
             itemGet obj = new itemGet();
-            obj = new itemGet();
             obj.itemEnum = ItemIdEnum.JinBi;
             obj.cnt = 2000;
             ShopItem._instance.itemGetNews.Add(obj);
@@ -1889,7 +1888,6 @@ public class DataManager : MonoBehaviour
 
             ShopItem._instance.itemGetNews.Clear();
             itemGet obj = new itemGet();
-            obj = new itemGet();
             obj.itemEnum = ItemIdEnum.ZuanShi;
             obj.cnt = 15;
             ShopItem._instance.itemGetNews.Add(obj);

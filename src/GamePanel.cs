@@ -1626,8 +1626,7 @@ public class GamePanel : MonoBehaviour
             {
                 lastClickTm = Time.time;
 
-                float addSpeed = 0;
-                addSpeed = GetSpeedAdd();
+                float addSpeed = GetSpeedAdd();
                 clickNum = 0;
 
                 Player.Instance.SetQTEAniSpeed(addSpeed);

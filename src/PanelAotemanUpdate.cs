@@ -177,71 +177,67 @@ public class PanelAotemanUpdate : MonoBehaviour
             DataManager.Instance.HideFinger();
         }
 
-        System.Action action = () =>
+        // The level changes only on a successful payment; other results leave the fighter as
+        // it was.
+        Payment.Instance.StartBuyItem(ItemIdEnum.YiJianManJi, (payResult, num, payType) =>
         {
-            // The level changes only on a successful payment; other results leave the fighter as
-            // it was.
-            Payment.Instance.StartBuyItem(ItemIdEnum.YiJianManJi, (payResult, num, payType) =>
+            if (payResult.code == PayResultCode.Success)
             {
-                if (payResult.code == PayResultCode.Success)
+                SoundManager.self.SetEffectAC(SoundManager.self.upgrade);
+                // The level limit comes from the config row at the current level, so a fighter
+                // already at it only gets a refresh.
+                if ((int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level <
+                    ConfigData.Instance()
+                        .roleConfigData[DataManager.Instance.curPlayerI][
+                            DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level]
+                        .levelLimit)
                 {
-                    SoundManager.self.SetEffectAC(SoundManager.self.upgrade);
-                    // The level limit comes from the config row at the current level, so a fighter
-                    // already at it only gets a refresh.
-                    if ((int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level <
+                    // Read before the overwrite so MaxStar can animate from the old stage to
+                    // the new one.
+                    int beforeStageI =
+                        (int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].stageI;
+                    DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level =
                         ConfigData.Instance()
                             .roleConfigData[DataManager.Instance.curPlayerI][
                                 DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level]
-                            .levelLimit)
-                    {
-                        // Read before the overwrite so MaxStar can animate from the old stage to
-                        // the new one.
-                        int beforeStageI =
-                            (int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].stageI;
-                        DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level =
-                            ConfigData.Instance()
-                                .roleConfigData[DataManager.Instance.curPlayerI][
-                                    DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level]
-                                .levelLimit;
-                        // The level must be set first: stars come from the config row of the new
-                        // maximum level.
-                        DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].stageI =
-                            ConfigData.Instance()
-                                .roleConfigData[DataManager.Instance.curPlayerI][
-                                    DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level]
-                                .stars;
-                        DataManager.Instance.SetSaveData();
-                        DataManager.Instance.GetPower();
-                        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGetNew);
-                        Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGetNew).GetComponent<PanelGetNew>()
-                            .Init(1, () =>
+                            .levelLimit;
+                    // The level must be set first: stars come from the config row of the new
+                    // maximum level.
+                    DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].stageI =
+                        ConfigData.Instance()
+                            .roleConfigData[DataManager.Instance.curPlayerI][
+                                DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level]
+                            .stars;
+                    DataManager.Instance.SetSaveData();
+                    DataManager.Instance.GetPower();
+                    Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGetNew);
+                    Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGetNew).GetComponent<PanelGetNew>()
+                        .Init(1, () =>
+                        {
+                            btnLevelUp.gameObject.SetActive(false);
+                            btnLevelMax.gameObject.SetActive(false);
+                            // Records the paid fighter, so the delayed power change below runs
+                            // only if the player has not switched fighter within 1.5 s.
+                            beforeAtmI = DataManager.Instance.curPlayerI;
+                            StartCoroutine(prosperity.MaxStar(beforeStageI, () =>
                             {
-                                btnLevelUp.gameObject.SetActive(false);
-                                btnLevelMax.gameObject.SetActive(false);
-                                // Records the paid fighter, so the delayed power change below runs
-                                // only if the player has not switched fighter within 1.5 s.
-                                beforeAtmI = DataManager.Instance.curPlayerI;
-                                StartCoroutine(prosperity.MaxStar(beforeStageI, () =>
+                                UpdateDisplay();
+                                Tool.SetCoroutine(this, () =>
                                 {
-                                    UpdateDisplay();
-                                    Tool.SetCoroutine(this, () =>
+                                    if (beforeAtmI == DataManager.Instance.curPlayerI)
                                     {
-                                        if (beforeAtmI == DataManager.Instance.curPlayerI)
-                                        {
-                                            SwitchPower();
-                                        }
-                                    }, 1.5f);
-                                }));
-                            });
-                    }
-                    else
-                    {
-                        UpdateDisplay();
-                    }
+                                        SwitchPower();
+                                    }
+                                }, 1.5f);
+                            }));
+                        });
                 }
-            }, true);
-        };
-        action.Invoke();
+                else
+                {
+                    UpdateDisplay();
+                }
+            }
+        }, true);
         Logment.Instance.SetPageLog(false, "角色界面", "一键满级", Singleton<UIManager>.mInstance.beforePanelName);
     }
 

@@ -81,8 +81,7 @@ public class PanelLoading : MonoBehaviour
                 float dis = 0.0f;
                 float useTime = 0f;
                 yield return new WaitForEndOfFrame();
-                AsyncOperation asy = new AsyncOperation();
-                asy = Application.LoadLevelAsync(sceneStr);
+                AsyncOperation asy = Application.LoadLevelAsync(sceneStr);
                 while (!asy.isDone)
                 {
                     useTime = asy.progress;
@@ -243,7 +242,6 @@ public class PanelLoading : MonoBehaviour
     {
         // The load begins only after the current frame has rendered.
         yield return new WaitForEndOfFrame();
-        SceneAsyncOperation_loadpool = new AsyncOperation();
         SceneAsyncOperation_loadpool = Application.LoadLevelAsync("Data");
     }
 }

@@ -258,49 +258,45 @@ public class PanelPetUpdate : MonoBehaviour
 		SoundManager.self.SetEffectAC(SoundManager.self.upgrade);
 		if ((int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel < ConfigData.Instance().petConfigData[DataManager.Instance.curPetI][(int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel].levelLimit)
 		{
-			System.Action action = delegate ()
+			Payment.Instance.StartBuyItem(ItemIdEnum.YiJianManJi, delegate (PayResult payResult, int num, int payType)
 			{
-				Payment.Instance.StartBuyItem(ItemIdEnum.YiJianManJi, delegate (PayResult payResult, int num, int payType)
+				// Only a result code of 1 applies the max-level change; any other result
+				// leaves the save untouched.
+				if (payResult.code == PayResultCode.Success)
 				{
-					// Only a result code of 1 applies the max-level change; any other result
-					// leaves the save untouched.
-					if (payResult.code == PayResultCode.Success)
-					{
-						SoundManager.self.SetEffectAC(SoundManager.self.upgrade);
-						// The stage is captured before the change so MaxPetStar can animate from
-						// the old star count.
-						int beforeStageI = (int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petStageI;
-						DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel = ConfigData.Instance().petConfigData[DataManager.Instance.curPetI][(int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel].levelLimit;
-						// This must follow the level assignment, because it reads stars from the
-						// config row of the new, capped level.
-						DataManager.Instance._savePets[DataManager.Instance.curPetI].petStageI = ConfigData.Instance().petConfigData[DataManager.Instance.curPetI][(int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel].stars;
-						DataManager.Instance.SetSaveData();
-						DataManager.Instance.GetPower();
+					SoundManager.self.SetEffectAC(SoundManager.self.upgrade);
+					// The stage is captured before the change so MaxPetStar can animate from
+					// the old star count.
+					int beforeStageI = (int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petStageI;
+					DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel = ConfigData.Instance().petConfigData[DataManager.Instance.curPetI][(int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel].levelLimit;
+					// This must follow the level assignment, because it reads stars from the
+					// config row of the new, capped level.
+					DataManager.Instance._savePets[DataManager.Instance.curPetI].petStageI = ConfigData.Instance().petConfigData[DataManager.Instance.curPetI][(int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel].stars;
+					DataManager.Instance.SetSaveData();
+					DataManager.Instance.GetPower();
 
-						Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGetNew);
-						Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGetNew).GetComponent<PanelGetNew>().Init(2, delegate ()
+					Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGetNew);
+					Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGetNew).GetComponent<PanelGetNew>().Init(2, delegate ()
+					{
+						gObjNotBuy.SetActive(false);
+						gObjNotMax.SetActive(false);
+						beforePetI = DataManager.Instance.curPetI;
+						StartCoroutine(prosperity.MaxPetStar(beforeStageI, delegate
 						{
-							gObjNotBuy.SetActive(false);
-							gObjNotMax.SetActive(false);
-							beforePetI = DataManager.Instance.curPetI;
-							StartCoroutine(prosperity.MaxPetStar(beforeStageI, delegate
+							UpdateDisplay();
+							Tool.SetCoroutine(this, () =>
 							{
-								UpdateDisplay();
-								Tool.SetCoroutine(this, () =>
+								// If the player switched to another pet during the 1.5 s wait,
+								// the counter is not animated for the wrong pet.
+								if (beforePetI == DataManager.Instance.curPetI)
 								{
-									// If the player switched to another pet during the 1.5 s wait,
-									// the counter is not animated for the wrong pet.
-									if (beforePetI == DataManager.Instance.curPetI)
-									{
-										SwitchPower();
-									}
-								}, 1.5f);
-							}));
-						});
-					}
-				}, true);
-			};
-			action();
+									SwitchPower();
+								}
+							}, 1.5f);
+						}));
+					});
+				}
+			}, true);
 		}
 		// This is logged on every click, even when the pet is already at its cap.
 		Logment.Instance.SetPageLog(false, "宠物界面", "一键满级", Singleton<UIManager>.mInstance.beforePanelName);

@@ -195,17 +195,14 @@ public class PanelTanChu : MonoBehaviour {
             Tool.SetCoroutine(this, OnClickBack, 0.2f, true);
         }
         else {
-            Action action = () => {
-                InitBuy(3, 100 - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, () => {
-                    if (Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count >= 100) {
-                        Payment.Instance.UseItem(ItemIdEnum.ZuanShi, 100, ItemIdEnum.TiLi);
-                        EnargyManager.self.AddEnargy(20);
-                        DataManager.Instance.SetSaveData();
-                        Tool.SetCoroutine(this, OnClickBack, 0.2f, true);
-                    }
-                });
-            };
-            action();
+            InitBuy(3, 100 - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, () => {
+                if (Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count >= 100) {
+                    Payment.Instance.UseItem(ItemIdEnum.ZuanShi, 100, ItemIdEnum.TiLi);
+                    EnargyManager.self.AddEnargy(20);
+                    DataManager.Instance.SetSaveData();
+                    Tool.SetCoroutine(this, OnClickBack, 0.2f, true);
+                }
+            });
         }
     }
 
@@ -220,7 +217,7 @@ public class PanelTanChu : MonoBehaviour {
             if (LChannelID.IsCU || (Application.platform == RuntimePlatform.WindowsEditor && InitSet.instance.isCUChannel)) {
                 OnClickBack();
                 Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelShop);
-                PanelShop panelShop = (Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelShop).GetComponent<PanelShop>());
+                PanelShop panelShop = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelShop).GetComponent<PanelShop>();
                 panelShop.OnClickMenu(buyKind == 2 ? 0 : 1);
                 Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelShop).GetComponent<PanelShop>().SetTime(true);
             }

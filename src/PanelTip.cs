@@ -23,8 +23,7 @@ public class PanelTip : MonoBehaviour, IPointerClickHandler
     {
         if (isShowLight)
         {
-            Vector3 pos = Vector3.zero;
-            pos = lightPos.position;
+            Vector3 pos = lightPos.position;
             // Only x and y follow the target. z stays on the highlight's own plane.
             pos.z = lightTf.position.z;
             lightTf.position = pos;

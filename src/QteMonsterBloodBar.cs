@@ -191,7 +191,6 @@ public class QteMonsterBloodBar : MonoBehaviour {
             imgMiddle.fillAmount = end;
         }
         else if (barNum == 1) {
-            imgTop.fillAmount = imgTop.fillAmount;
             imgMiddle.fillAmount = (monsterHp - hurt) / firstBarHp;
 
             if (gameObject.activeInHierarchy) {

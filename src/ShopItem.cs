@@ -49,19 +49,38 @@ public class ShopItem : MonoBehaviour {
     public void OnClickBuy() {
         switch (itemId) {
             case ItemIdEnum.JinBi10000: {
-                    void CallBack() {
-                        // The amount granted is set here and need not match the number in the id:
-                        // JinBi10000 grants 20000. The AddItem amount and tmpItem.cnt must stay
-                        // equal, so the reward popup shows what was actually added.
-                        Payment.Instance.StartBuyItem(ItemIdEnum.JinBi10000, (payResult, num1, num2) => {
+                    // The amount granted is set here and need not match the number in the id:
+                    // JinBi10000 grants 20000. The AddItem amount and tmpItem.cnt must stay
+                    // equal, so the reward popup shows what was actually added.
+                    Payment.Instance.StartBuyItem(ItemIdEnum.JinBi10000, (payResult, num1, num2) => {
+                        if (payResult.code == PayResultCode.Success) {
+                            Payment.Instance.AddItem(ItemIdEnum.JinBi, 20000);
+                            // itemGetNews is a shared field, so it is cleared before it holds
+                            // this single reward.
+                            itemGetNews.Clear();
+                            itemGet tmpItem = new itemGet();
+                            tmpItem.itemEnum = ItemIdEnum.JinBi;
+                            tmpItem.cnt = 20000;
+                            itemGetNews.Add(tmpItem);
+                            DataManager.Instance.AwardGetShow(itemGetNews);
+                            End();
+
+                            BuyEffect();
+                        }
+                    }, true);
+                    break;
+                }
+            case ItemIdEnum.JinBi50000: {
+                    Payment.Instance.StartBuyItem(ItemIdEnum.JinBi50000,
+                        (payResult, num1, num2) => {
                             if (payResult.code == PayResultCode.Success) {
-                                Payment.Instance.AddItem(ItemIdEnum.JinBi, 20000);
-                                // itemGetNews is a shared field, so it is cleared before it holds
-                                // this single reward.
+                                // Grants 65000, which must match tmpItem.cnt below.
+                                Payment.Instance.AddItem(ItemIdEnum.JinBi, 65000);
+
                                 itemGetNews.Clear();
                                 itemGet tmpItem = new itemGet();
                                 tmpItem.itemEnum = ItemIdEnum.JinBi;
-                                tmpItem.cnt = 20000;
+                                tmpItem.cnt = 65000;
                                 itemGetNews.Add(tmpItem);
                                 DataManager.Instance.AwardGetShow(itemGetNews);
                                 End();
@@ -69,83 +88,45 @@ public class ShopItem : MonoBehaviour {
                                 BuyEffect();
                             }
                         }, true);
-                    }
-
-                    CallBack();
-                    break;
-                }
-            case ItemIdEnum.JinBi50000: {
-                    void CallBack() {
-                        Payment.Instance.StartBuyItem(ItemIdEnum.JinBi50000,
-                            (payResult, num1, num2) => {
-                                if (payResult.code == PayResultCode.Success) {
-                                    // Grants 65000, which must match tmpItem.cnt below.
-                                    Payment.Instance.AddItem(ItemIdEnum.JinBi, 65000);
-
-                                    itemGetNews.Clear();
-                                    itemGet tmpItem = new itemGet();
-                                    tmpItem = new itemGet();
-                                    tmpItem.itemEnum = ItemIdEnum.JinBi;
-                                    tmpItem.cnt = 65000;
-                                    itemGetNews.Add(tmpItem);
-                                    DataManager.Instance.AwardGetShow(itemGetNews);
-                                    End();
-
-                                    BuyEffect();
-                                }
-                            }, true);
-                    }
-
-                    CallBack();
                     break;
                 }
             case ItemIdEnum.ZuanShi288: {
-                    void CallBack() {
-                        Payment.Instance.StartBuyItem(ItemIdEnum.ZuanShi288,
-                            (payResult, num1, num2) => {
-                                if (payResult.code == PayResultCode.Success) {
-                                    // Grants 165, which must match tmpItem.cnt below.
-                                    Payment.Instance.AddItem(ItemIdEnum.ZuanShi, 165);
+                    Payment.Instance.StartBuyItem(ItemIdEnum.ZuanShi288,
+                        (payResult, num1, num2) => {
+                            if (payResult.code == PayResultCode.Success) {
+                                // Grants 165, which must match tmpItem.cnt below.
+                                Payment.Instance.AddItem(ItemIdEnum.ZuanShi, 165);
 
-                                    itemGetNews.Clear();
-                                    itemGet tmpItem = new itemGet();
-                                    tmpItem = new itemGet();
-                                    tmpItem.itemEnum = ItemIdEnum.ZuanShi;
-                                    tmpItem.cnt = 165;
-                                    itemGetNews.Add(tmpItem);
-                                    DataManager.Instance.AwardGetShow(itemGetNews);
-                                    End();
+                                itemGetNews.Clear();
+                                itemGet tmpItem = new itemGet();
+                                tmpItem.itemEnum = ItemIdEnum.ZuanShi;
+                                tmpItem.cnt = 165;
+                                itemGetNews.Add(tmpItem);
+                                DataManager.Instance.AwardGetShow(itemGetNews);
+                                End();
 
-                                    BuyEffect();
-                                }
-                            }, true);
-                    }
-
-                    CallBack();
+                                BuyEffect();
+                            }
+                        }, true);
                     break;
                 }
             case ItemIdEnum.ZuanShi888: {
-                    void CallBack() {
-                        Payment.Instance.StartBuyItem(ItemIdEnum.ZuanShi888,
-                            (payResult, num1, num2) => {
-                                if (payResult.code == PayResultCode.Success) {
-                                    // Grants 715, which must match tmpItem.cnt below.
-                                    Payment.Instance.AddItem(ItemIdEnum.ZuanShi, 715);
-                                    itemGetNews.Clear();
-                                    itemGet tmpItem = new itemGet();
-                                    tmpItem = new itemGet();
-                                    tmpItem.itemEnum = ItemIdEnum.ZuanShi;
-                                    tmpItem.cnt = 715;
-                                    itemGetNews.Add(tmpItem);
-                                    DataManager.Instance.AwardGetShow(itemGetNews);
-                                    End();
+                    Payment.Instance.StartBuyItem(ItemIdEnum.ZuanShi888,
+                        (payResult, num1, num2) => {
+                            if (payResult.code == PayResultCode.Success) {
+                                // Grants 715, which must match tmpItem.cnt below.
+                                Payment.Instance.AddItem(ItemIdEnum.ZuanShi, 715);
+                                itemGetNews.Clear();
+                                itemGet tmpItem = new itemGet();
+                                tmpItem.itemEnum = ItemIdEnum.ZuanShi;
+                                tmpItem.cnt = 715;
+                                itemGetNews.Add(tmpItem);
+                                DataManager.Instance.AwardGetShow(itemGetNews);
+                                End();
 
-                                    BuyEffect();
-                                }
-                            }, true);
-                    }
-
-                    CallBack();
+                                BuyEffect();
+                            }
+                        }, true);
                     break;
                 }
             case ItemIdEnum.QuanJueSeLiBao:
@@ -186,48 +167,38 @@ public class ShopItem : MonoBehaviour {
                 Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(12, End);
                 break;
             case ItemIdEnum.JinBi150000: {
-                    void CallBack() {
-                        Payment.Instance.StartBuyItem(ItemIdEnum.JinBi150000,
-                            (payResult, num1, num2) => {
-                                if (payResult.code == PayResultCode.Success) {
-                                    Payment.Instance.AddItem(ItemIdEnum.JinBi, 150000);
-                                    itemGetNews.Clear();
-                                    itemGet tmpItem = new itemGet();
-                                    tmpItem = new itemGet();
-                                    tmpItem.itemEnum = ItemIdEnum.JinBi;
-                                    tmpItem.cnt = 150000;
-                                    itemGetNews.Add(tmpItem);
-                                    DataManager.Instance.AwardGetShow(itemGetNews);
-                                    End();
+                    Payment.Instance.StartBuyItem(ItemIdEnum.JinBi150000,
+                        (payResult, num1, num2) => {
+                            if (payResult.code == PayResultCode.Success) {
+                                Payment.Instance.AddItem(ItemIdEnum.JinBi, 150000);
+                                itemGetNews.Clear();
+                                itemGet tmpItem = new itemGet();
+                                tmpItem.itemEnum = ItemIdEnum.JinBi;
+                                tmpItem.cnt = 150000;
+                                itemGetNews.Add(tmpItem);
+                                DataManager.Instance.AwardGetShow(itemGetNews);
+                                End();
 
-                                    BuyEffect();
-                                }
-                            }, true);
-                    }
-
-                    CallBack();
+                                BuyEffect();
+                            }
+                        }, true);
                     break;
                 }
             case ItemIdEnum.ZuanShi1500: {
-                    void CallBack() {
-                        Payment.Instance.StartBuyItem(ItemIdEnum.ZuanShi1500,
-                            (payResult, num1, num2) => {
-                                if (payResult.code == PayResultCode.Success) {
-                                    Payment.Instance.AddItem(ItemIdEnum.ZuanShi, 1500);
-                                    itemGetNews.Clear();
-                                    itemGet tmpItem = new itemGet();
-                                    tmpItem = new itemGet();
-                                    tmpItem.itemEnum = ItemIdEnum.ZuanShi;
-                                    tmpItem.cnt = 1500;
-                                    itemGetNews.Add(tmpItem);
-                                    DataManager.Instance.AwardGetShow(itemGetNews);
-                                    End();
-                                    BuyEffect();
-                                }
-                            }, true);
-                    }
-
-                    CallBack();
+                    Payment.Instance.StartBuyItem(ItemIdEnum.ZuanShi1500,
+                        (payResult, num1, num2) => {
+                            if (payResult.code == PayResultCode.Success) {
+                                Payment.Instance.AddItem(ItemIdEnum.ZuanShi, 1500);
+                                itemGetNews.Clear();
+                                itemGet tmpItem = new itemGet();
+                                tmpItem.itemEnum = ItemIdEnum.ZuanShi;
+                                tmpItem.cnt = 1500;
+                                itemGetNews.Add(tmpItem);
+                                DataManager.Instance.AwardGetShow(itemGetNews);
+                                End();
+                                BuyEffect();
+                            }
+                        }, true);
                     break;
                 }
             case ItemIdEnum.ShopVideoCoin:
