@@ -1263,7 +1263,7 @@ public class GamePanel : MonoBehaviour
 
         // The label caps at 100%, and Image.fillAmount clamps the bar.
         textKO.text = string.Format("{0}%", LevelManger.Instance.CurDodgeRate > 100f ? 100 : LevelManger.Instance.CurDodgeRate);
-        imgKO.fillAmount = (float)LevelManger.Instance.CurDodgeRate / 100;
+        imgKO.fillAmount = LevelManger.Instance.CurDodgeRate / 100;
 
         if(Player.Instance.BeCanUseFatalSkill())
         {
@@ -1424,7 +1424,7 @@ public class GamePanel : MonoBehaviour
 
         // With redPercent 30 and HP 100, the alert starts below 30 HP. isOpenAlert stops a second
         // RedAlert from starting while the flag is set.
-        if ((float)Player.Instance.curHp / Player.Instance.HP < (float)redPercent / 100)
+        if (Player.Instance.curHp / Player.Instance.HP < (float)redPercent / 100)
         {
             if (!isOpenAlert)
             {

@@ -505,7 +505,7 @@ public class PanelPetUpdate : MonoBehaviour
 			imgFightNum[i].gameObject.SetActive(true);
 			// Digit i counts from the lowest, so imgFightNum[0] holds the ones digit; e.g. 4072
 			// fills 2, 7, 0, 4 into slots 0..3.
-			imgFightNum[i].overrideSprite = panelSelectPet.spriteNum[(int)(powerNumNow / (int)Mathf.Pow(10, i) % 10)];
+			imgFightNum[i].overrideSprite = panelSelectPet.spriteNum[powerNumNow / (int)Mathf.Pow(10, i) % 10];
 		}
 	}
 

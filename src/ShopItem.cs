@@ -274,10 +274,10 @@ public class ShopItem : MonoBehaviour {
                 // missing. Once all four are owned, the pack is marked bought and saved, and it
                 // stays hidden.
                 if (!(bool)DataManager.Instance.isBuyQuanJueSeLiBao
-                    && (!(bool)DataManager.Instance._savePlayers[0].isHave
-                        || !(bool)DataManager.Instance._savePlayers[2].isHave
-                        || !(bool)DataManager.Instance._savePlayers[3].isHave
-                        || !(bool)DataManager.Instance._savePlayers[4].isHave)) {
+                    && (!DataManager.Instance._savePlayers[0].isHave
+                        || !DataManager.Instance._savePlayers[2].isHave
+                        || !DataManager.Instance._savePlayers[3].isHave
+                        || !DataManager.Instance._savePlayers[4].isHave)) {
                     break;
                 }
 
@@ -317,7 +317,7 @@ public class ShopItem : MonoBehaviour {
                 break;
             case ItemIdEnum.SaiLuoGift:
                 // Hides once player 1, hallow 4 and player 1's weapon 1 are all owned.
-                if ((bool)DataManager.Instance._savePlayers[1].isHave == true
+                if (DataManager.Instance._savePlayers[1].isHave == true
                     && (bool)DataManager.Instance._saveHallows[4].isHave == true
                     && (bool)DataManager.Instance._savePlayers[1].saveWeapons[1].isHave == true) {
 
@@ -334,14 +334,14 @@ public class ShopItem : MonoBehaviour {
                 break;
             case ItemIdEnum.HuangJinVIP:
                 // VIP entries hide once their matching flag is set.
-                if ((bool)DataManager.Instance.isVipzz == false) {
+                if (DataManager.Instance.isVipzz == false) {
                     break;
                 } else {
                     gameObject.SetActive(false);
                 }
                 break;
             case ItemIdEnum.BaiYinVIP:
-                if ((bool)DataManager.Instance.isVipby == false) {
+                if (DataManager.Instance.isVipby == false) {
                     break;
                 } else {
                     gameObject.SetActive(false);
