@@ -875,11 +875,11 @@ public class GamePanel : MonoBehaviour
                 {
                     // int.MaxValue seconds keeps the pet out with no limit. UpdatePoint hides the
                     // countdown text in this case and in the isFirstChangePet case below.
-                    petCurStayTime = 2147483647;
+                    petCurStayTime = int.MaxValue;
                 }
                 if(DataManager.Instance.isFirstChangePet)
                 {
-                    petCurStayTime = 2147483647;
+                    petCurStayTime = int.MaxValue;
                 }
                 // SetChangePetTeach sets this flag, so the taught switch does not spend a use.
                 if (isNoConsumeSwitchTime)

@@ -371,7 +371,7 @@ public class PanelPetUpdate : MonoBehaviour
 			gObjNotBuy.SetActive(true);
 			gObjNotMax.SetActive(false);
 
-			LPayItem payItem = Payment.Instance.GetPayConfigItem(DataManager.Instance.GetPetItemId(DataManager.Instance.curPetI), 1,(DealPayReason)1);
+			LPayItem payItem = Payment.Instance.GetPayConfigItem(DataManager.Instance.GetPetItemId(DataManager.Instance.curPetI), 1, DealPayReason.CashReason);
 			// An RMB price takes precedence over a diamond price; ShowBtUI picks between the
 			// original-price and ks displays.
 			if (payItem.priceInRMB > 0)
