@@ -1660,15 +1660,15 @@ public class DataManager : MonoBehaviour
     /// <summary>
     /// In the Windows editor this always takes the failure path, and no ad SDK call is made.
     /// </summary>
-    public bool OnVideoGiftPackgeClick(int pos, Transform parent, Action callback, Action failueAct = null)
+    public bool OnVideoGiftPackgeClick(int pos, Transform parent, Action callback, Action failureAct = null)
     {
         if (Application.platform == RuntimePlatform.WindowsEditor)
         {
             panelShowTips.ShowWordTips("PC上你看个机巴");
             isLookSuccess = false;
-            if (failueAct != null)
+            if (failureAct != null)
             {
-                failueAct();
+                failureAct();
             }
         }
         else
@@ -1679,7 +1679,7 @@ public class DataManager : MonoBehaviour
                 Debug.LogError("IMO-Datamanager-resultCode" + resultCode);
 
                 // Result codes are only handled for these two push types. For any other type,
-                // neither callback nor failueAct runs.
+                // neither callback nor failureAct runs.
                 if (type == PushType.NORMAL || type == PushType.NO_AD_SOURCE_HAVE_VIDEO)
                 {
                     switch (resultCode)
@@ -1691,57 +1691,57 @@ public class DataManager : MonoBehaviour
                         case AdPlayResultCode.VIP_JUMP:
                             panelShowTips.ShowWordTips(LanguageManager.instance.GetString("VipJump"));
                             isLookSuccess = false;
-                            if (failueAct != null)
+                            if (failureAct != null)
                             {
-                                failueAct();
+                                failureAct();
                             }
                             break;
                         case AdPlayResultCode.CD:
                             panelShowTips.ShowWordTips(string.Format(LanguageManager.instance.GetString("VideoPlayCD"), cdTm));
                             isLookSuccess = false;
-                            if (failueAct != null)
+                            if (failureAct != null)
                             {
-                                failueAct();
+                                failureAct();
                             }
                             break;
                         case AdPlayResultCode.DAY_MAX:
                             panelShowTips.ShowWordTips(LanguageManager.instance.GetString("VideoPlayMax"));
                             isLookSuccess = false;
-                            if (failueAct != null)
+                            if (failureAct != null)
                             {
-                                failueAct();
+                                failureAct();
                             }
                             break;
                         case AdPlayResultCode.NOT_SAME_VIDEO:
                             panelShowTips.ShowWordTips(LanguageManager.instance.GetString("PlayOtherVideo"));
                             isLookSuccess = false;
-                            if (failueAct != null)
+                            if (failureAct != null)
                             {
-                                failueAct();
+                                failureAct();
                             }
                             break;
                         case AdPlayResultCode.FAILURE:
                             panelShowTips.ShowWordTips(LanguageManager.instance.GetString("NoData"));
                             isLookSuccess = false;
-                            if (failueAct != null)
+                            if (failureAct != null)
                             {
-                                failueAct();
+                                failureAct();
                             }
                             break;
                         case AdPlayResultCode.SKIP:
                             panelShowTips.ShowWordTips(LanguageManager.instance.GetString("VideoJump"));
                             isLookSuccess = false;
-                            if (failueAct != null)
+                            if (failureAct != null)
                             {
-                                failueAct();
+                                failureAct();
                             }
                             break;
                         case AdPlayResultCode.UNKNOWN_ERROR:
                             panelShowTips.ShowWordTips(LanguageManager.instance.GetString("UnknowData"));
                             isLookSuccess = false;
-                            if (failueAct != null)
+                            if (failureAct != null)
                             {
-                                failueAct();
+                                failureAct();
                             }
                             break;
                     }

@@ -157,8 +157,8 @@ public class GamePanel : MonoBehaviour
     bool energyReturn = false;
     float energyUncountTime = 0;
 
-    float intervialQTETime;
-    float curIntervialQTETm = 0;
+    float intervalQTETime;
+    float curIntervalQTETm = 0;
     float delayQTETime;
 
     [Serializable]
@@ -427,7 +427,7 @@ public class GamePanel : MonoBehaviour
         UpdatePoint();
         CheckQtePre();
         CheckQteAttack();
-        UdateQTERun();
+        UpdateQTERun();
 
         if (LevelManger.Instance.isPetDead)
         {
@@ -913,15 +913,15 @@ public class GamePanel : MonoBehaviour
 
     public void OnClickPause()
     {
-        Player tpm;
+        Player player;
         if (LevelManger.Instance.CurIsUsePet)
         {
-            tpm = SceneManager.Instance.nowPlayer;
+            player = SceneManager.Instance.nowPlayer;
         }
-        else tpm = Player.Instance;
+        else player = Player.Instance;
         // Pause is ignored while the controlled character is in its Skill state. In pet mode that
         // is nowPlayer.
-        if (tpm.stateType == PlayerStateType.Skill) return;
+        if (player.stateType == PlayerStateType.Skill) return;
 
         PauseGame();
     }
@@ -1026,10 +1026,10 @@ public class GamePanel : MonoBehaviour
 
         SoundManager.self.SetEffectAC(SoundManager.self.exit);
         GameManager.Instance.gamestate = GameState.Failed;
-        StartCoroutine(StartGoBackCapter());
+        StartCoroutine(StartGoBackChapter());
     }
 
-    IEnumerator StartGoBackCapter()
+    IEnumerator StartGoBackChapter()
     {
         Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelLoading);
         ResourcePool.Instance.SetHideAll();
@@ -1105,9 +1105,9 @@ public class GamePanel : MonoBehaviour
                     }
                 };
                 Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelTanChu);
-                PanelTanChu tonggaoC = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
+                PanelTanChu panelTanChu = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
                 // Passes the shortfall: needing 200 while holding 50 asks for 150.
-                tonggaoC.InitBuy(3, reviveTime * 100 - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, confirmAction);
+                panelTanChu.InitBuy(3, reviveTime * 100 - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, confirmAction);
             }
         }
         UpdateDisplay();
@@ -1159,7 +1159,7 @@ public class GamePanel : MonoBehaviour
         }
             
         SoundManager.self.SetPlayBgAC(false);
-        StartCoroutine(StartCoutine());
+        StartCoroutine(ReviveCountDown());
         StartCoroutine(RedAlert2());
         if(isCanSetDeadTeach)
         {
@@ -1172,7 +1172,7 @@ public class GamePanel : MonoBehaviour
         }
     }
 
-    IEnumerator StartCoutine()
+    IEnumerator ReviveCountDown()
     {
         int count = 10;
         // Shows countDown[9] down to countDown[1], one per second, for nine seconds in all, so
@@ -1677,7 +1677,7 @@ public class GamePanel : MonoBehaviour
         beQTE = true;
         curQteStayTime = 0;
 
-        curIntervialQTETm = 0;
+        curIntervalQTETm = 0;
 
         lastClickTm = Time.time;
 
@@ -1793,12 +1793,12 @@ public class GamePanel : MonoBehaviour
                         x = UnityEngine.Random.Range(tfQteArea.localPosition.x - tfQteArea.sizeDelta.x / 2 + 54, tfQteArea.localPosition.x + tfQteArea.sizeDelta.x / 2 - 54);
                         UnityEngine.Random.seed = t * 2 + 1;
                         y = UnityEngine.Random.Range(tfQteArea.localPosition.y - tfQteArea.sizeDelta.y / 2 + 54, tfQteArea.localPosition.y + tfQteArea.sizeDelta.y / 2 - 54);
-                        List<CurrentButton> cIsCanEnterList = currentButton.Where(q => q.hadClick == false).ToList();
+                        List<CurrentButton> unclickedButtons = currentButton.Where(q => q.hadClick == false).ToList();
                         {
                             // A candidate is rejected if it is within 108 of any unclicked button
                             // on x or on y. Accepted buttons therefore differ by at least 108 on
                             // both axes. Clicked buttons no longer block space.
-                            foreach (CurrentButton c in cIsCanEnterList)
+                            foreach (CurrentButton c in unclickedButtons)
                             {
                                 isCan = false;
                                 if (Mathf.Abs(c.x - x) < 108)
@@ -1883,7 +1883,7 @@ public class GamePanel : MonoBehaviour
         currentButton.Clear();
     }
 
-    void UdateQTERun()
+    void UpdateQTERun()
     {
         if(beQTE)
         {

@@ -78,17 +78,17 @@ public class PanelLoading : MonoBehaviour
         {
             if (isStartLoad)
             {
-                float dis = 0.0f;
-                float useTime = 0f;
+                float shownProgress = 0.0f;
+                float targetProgress = 0f;
                 yield return new WaitForEndOfFrame();
                 AsyncOperation asy = Application.LoadLevelAsync(sceneStr);
                 while (!asy.isDone)
                 {
-                    useTime = asy.progress;
-                    while (dis < useTime)
+                    targetProgress = asy.progress;
+                    while (shownProgress < targetProgress)
                     {
-                        dis += 0.01f;
-                        progressImg.fillAmount = dis;
+                        shownProgress += 0.01f;
+                        progressImg.fillAmount = shownProgress;
                         updateParticleLoad();
                         progressNum.text = ((int)(progressImg.fillAmount * 100)) + "%";
                         yield return null;
@@ -97,10 +97,10 @@ public class PanelLoading : MonoBehaviour
                 }
                 // Pad the rest of the way to 1 at 0.02 per frame. From 0.5 that is 25 frames. The
                 // bar is not redrawn during this wait.
-                useTime = 1;
-                while (dis < useTime)
+                targetProgress = 1;
+                while (shownProgress < targetProgress)
                 {
-                    dis += 0.02f;
+                    shownProgress += 0.02f;
                     yield return null;
                 }
                 // Only the "Clear" scene moves the game state to ChooseRole.
@@ -111,15 +111,15 @@ public class PanelLoading : MonoBehaviour
                 exitPanel();
                 yield break;
             }
-            // Buffering phase: ShowDisprogressGress adds 0.02 per frame, so reaching 0.98 takes
+            // Buffering phase: ShowBufferProgress adds 0.02 per frame, so reaching 0.98 takes
             // about 49 frames before the real scene load is started.
-            ShowDisprogressGress();
+            ShowBufferProgress();
             yield return null;
         }
     }
 
     //显示缓冲进度
-    void ShowDisprogressGress()
+    void ShowBufferProgress()
     {
         if (!isStartLoad)
         {

@@ -42,33 +42,33 @@ public class PanelNewRoleBuyPanel : MonoBehaviour
         }
         roleImages[pageKind].SetActive(true);
 
-        String contentContent;//描述
+        String description;//描述
         // Descriptions follow pageKind, not the charge id. For example, charge 12 maps to index 0.
         switch (pageKind)
         {
             case 0:
-                contentContent = LanguageManager.instance.GetString("花费十元购买艾克斯·超越");
+                description = LanguageManager.instance.GetString("花费十元购买艾克斯·超越");
                 break;
             case 1:
-                contentContent = LanguageManager.instance.GetString("花费十四元购买欧布·闪电");
+                description = LanguageManager.instance.GetString("花费十四元购买欧布·闪电");
                 break;
             case 2:
-                contentContent = LanguageManager.instance.GetString("花费十六元购买迪迦·闪耀");
+                description = LanguageManager.instance.GetString("花费十六元购买迪迦·闪耀");
                 break;
             case 3:
-                contentContent = LanguageManager.instance.GetString("花费八元购买圣兽谢帕顿");
+                description = LanguageManager.instance.GetString("花费八元购买圣兽谢帕顿");
                 break;
             case 4:
-                contentContent = LanguageManager.instance.GetString("花费十二元购买海帕杰顿");
+                description = LanguageManager.instance.GetString("花费十二元购买海帕杰顿");
                 break;
             case 5:
-                contentContent = LanguageManager.instance.GetString("花费二十元购买赛罗");
+                description = LanguageManager.instance.GetString("花费二十元购买赛罗");
                 break;
             default:
-                contentContent = "";
+                description = "";
                 break;
         }
-        textDescription.text = contentContent;
+        textDescription.text = description;
     }
 
     private void OnButtonClick(GameObject go, object _args, params object[] _params)

@@ -35,7 +35,7 @@ public class PanelSweep : MonoBehaviour {
     bool isTen;
     string[] produce;
     bool isMove;
-    float interValTm;
+    float intervalTm;
     int moveCnt;
 
 	void Start () {
@@ -93,19 +93,19 @@ public class PanelSweep : MonoBehaviour {
 	void Update () {
         textCurrentEnergy.text = string.Format("{0}",EnargyManager.self.CurEnargy);
         if (isMove) {
-            if (interValTm <= 0) {
+            if (intervalTm <= 0) {
                 moveCnt++;
                 // The list offset grows quadratically: moveCnt 1 gives 0, and moveCnt 3 gives (63
                 // + 2) * 2 = 130.
                 things.SetLocalPositionY((63 + (moveCnt - 1)) * (moveCnt - 1));
-                interValTm = 10;
+                intervalTm = 10;
                 if (moveCnt >= 10) {
                     isMove = false;
-                    interValTm = 0;
+                    intervalTm = 0;
                 }
             }
             else {
-                interValTm -= Time.unscaledDeltaTime;
+                intervalTm -= Time.unscaledDeltaTime;
             }
         }
 	}
@@ -184,12 +184,12 @@ public class PanelSweep : MonoBehaviour {
         }
         // Content height is 136.6 per row, so ten rows give 1366.
         things.sizeDelta = new Vector2(524, 136.6f * end);
-        // Ten-sweep scrolling is handed to Update. interValTm 0 makes the first step happen on the
+        // Ten-sweep scrolling is handed to Update. intervalTm 0 makes the first step happen on the
         // next frame.
         if (isTen) {
             isMove = true;
             moveCnt = 0;
-            interValTm = 0;
+            intervalTm = 0;
             firstGetText.text = LanguageManager.instance.GetString("第一次奖励");    //第一次奖励
         }
         else {
@@ -232,11 +232,11 @@ public class PanelSweep : MonoBehaviour {
                 ItemIdEnum itemIdEnum = (ItemIdEnum)int.Parse(tempStr[0]);
                 int itemNumMin = int.Parse(tempStr[2]);
                 int itemNumMax = int.Parse(tempStr[3]);
-                float probabilty = float.Parse(tempStr[4]);
+                float probability = float.Parse(tempStr[4]);
 
                 float rand = UnityEngine.Random.Range(0f, 1f);
                 // With probability 0.3, the item drops when rand is at most 0.3.
-                if (rand > probabilty) {    //产物概率
+                if (rand > probability) {    //产物概率
                     continue;
                 }
                 // The integer Random.Range excludes the maximum, so min 2 and max 5 give 2-4.

@@ -83,7 +83,7 @@ public class QteMonsterBloodBar : MonoBehaviour {
             UpdateCritTime();
         }
 
-        float lasBarHp = 1000;
+        float barFullHp = 1000;
 
 
         // True when the hit crosses a 1000 boundary. With firstBarHp 500 and monsterHp 3200, a hit
@@ -104,10 +104,10 @@ public class QteMonsterBloodBar : MonoBehaviour {
             imgMiddle.fillAmount = 1;
 
             if (barNum == lastBarNum) {
-                lasBarHp = lastBarHp;
+                barFullHp = lastBarHp;
             }
 
-            float end = barNum != 1 ? ((monsterHp - firstBarHp - hurt) % 1000 / lasBarHp) : ((monsterHp - hurt) / firstBarHp);
+            float end = barNum != 1 ? ((monsterHp - firstBarHp - hurt) % 1000 / barFullHp) : ((monsterHp - hurt) / firstBarHp);
             // A remainder of 0 above the first bar means the new bar is exactly full.
             if (barNum != 1 && ((monsterHp - firstBarHp - hurt) % 1000) == 0) {
                 end = 1;
@@ -137,14 +137,14 @@ public class QteMonsterBloodBar : MonoBehaviour {
             imgButtom.fillAmount = 1;
 
             if (barNum == lastBarNum) {
-                lasBarHp = lastBarHp;
+                barFullHp = lastBarHp;
             }
 
             if (gameObject.activeInHierarchy) {
-                StartCoroutine(SlowReduceBlood((monsterHp - hurt - firstBarHp) % 1000 / lasBarHp));
+                StartCoroutine(SlowReduceBlood((monsterHp - hurt - firstBarHp) % 1000 / barFullHp));
             }
 
-            imgTop.fillAmount = (monsterHp - hurt - firstBarHp) % 1000 / lasBarHp;
+            imgTop.fillAmount = (monsterHp - hurt - firstBarHp) % 1000 / barFullHp;
             // A remainder of 0 means the bar is exactly full, for example 2000 left above the
             // first bar, so it shows 1 rather than 0.
             if (((monsterHp - hurt - firstBarHp) % 1000) == 0) {
@@ -165,7 +165,7 @@ public class QteMonsterBloodBar : MonoBehaviour {
     /// and imgTop catches up.
     /// </summary>
     public void AddBlood(float hurt) {
-        float lasBarHp = 1000;
+        float barFullHp = 1000;
         // True when healing lifts HP past a 1000 boundary into a higher bar. The top then restarts
         // empty and rises to the new fill.
         if (System.Math.Ceiling((monsterHp - firstBarHp) / 1000f) < System.Math.Ceiling((monsterHp - firstBarHp - hurt) / 1000f)) {
@@ -176,10 +176,10 @@ public class QteMonsterBloodBar : MonoBehaviour {
             imgTop.fillAmount = 0;
 
             if (barNum == lastBarNum) {
-                lasBarHp = lastBarHp;
+                barFullHp = lastBarHp;
             }
 
-            float end = barNum != 1 ? ((monsterHp - firstBarHp - hurt) % 1000 / lasBarHp) : ((monsterHp - hurt) / firstBarHp);
+            float end = barNum != 1 ? ((monsterHp - firstBarHp - hurt) % 1000 / barFullHp) : ((monsterHp - hurt) / firstBarHp);
             if (barNum != 1 && ((monsterHp - firstBarHp - hurt) % 1000) == 0) {
                 end = 1;
             }
@@ -202,14 +202,14 @@ public class QteMonsterBloodBar : MonoBehaviour {
             imgTop.fillAmount = imgMiddle.fillAmount;
 
             if (barNum == lastBarNum) {
-                lasBarHp = lastBarHp;
+                barFullHp = lastBarHp;
             }
 
             if (gameObject.activeInHierarchy) {
-                StartCoroutine(SlowAddBlood(((monsterHp - hurt - firstBarHp) % 1000) == 0 ? 1 : (monsterHp - hurt - firstBarHp) % 1000 / lasBarHp));
+                StartCoroutine(SlowAddBlood(((monsterHp - hurt - firstBarHp) % 1000) == 0 ? 1 : (monsterHp - hurt - firstBarHp) % 1000 / barFullHp));
             }
 
-            imgMiddle.fillAmount = (monsterHp - hurt - firstBarHp) % 1000 / lasBarHp;
+            imgMiddle.fillAmount = (monsterHp - hurt - firstBarHp) % 1000 / barFullHp;
             if (((monsterHp - hurt - firstBarHp) % 1000) == 0) {
                 imgMiddle.fillAmount = 1;
             }

@@ -143,14 +143,14 @@ public class SelectManager : MonoBehaviour
             uiPlayers[DataManager.Instance.curPlayerI].gameObject.SetActive(true);
         }
 
-        StartCoroutine(StartCoutine());
+        StartCoroutine(DelayedAppear());
     }
 
     /// <summary>
     /// Waits 0.4s, just under the 0.5s move tweens. The pet only appears if the pet panel is still
     /// current when the wait ends.
     /// </summary>
-    public IEnumerator StartCoutine()
+    public IEnumerator DelayedAppear()
     {
         tai.SetActive(false);
         yield return new WaitForSeconds(0.4f);
@@ -276,7 +276,7 @@ public class SelectManager : MonoBehaviour
     }
 
     /// <summary> 改变敖特曼 </summary>
-    public void ChangeRole(bool isUpdataPanel)
+    public void ChangeRole(bool isUpdatePanel)
     {
         // Shows only the current role and spawns it on first use. Other empty slots stay null.
         for (int i = 0; i < uiPlayers.Length; i++)
@@ -304,7 +304,7 @@ public class SelectManager : MonoBehaviour
                     uiPlayers[i].gameObject.SetActive(true);
                     // Only a freshly spawned role gets the 150 yaw here. Roles that already exist
                     // keep their rotation.
-                    if (isUpdataPanel)
+                    if (isUpdatePanel)
                     {
                         uiPlayers[i].myAnimator.transform.localEulerAngles = new Vector3(0, 150, 0);
                     }
