@@ -647,7 +647,7 @@ public class DataManager : MonoBehaviour
         }
     }
 
-    public void upateGameSaveData(ItemType type, int num)
+    public void updateGameSaveData(ItemType type, int num)
     {
 
         SetSaveData();
@@ -1660,7 +1660,7 @@ public class DataManager : MonoBehaviour
     /// <summary>
     /// In the Windows editor this always takes the failure path, and no ad SDK call is made.
     /// </summary>
-    public bool OnVideoGiftPackgeClick(int pos, Transform parent, Action callback, Action failureAct = null)
+    public bool OnVideoGiftPackageClick(int pos, Transform parent, Action callback, Action failureAct = null)
     {
         if (Application.platform == RuntimePlatform.WindowsEditor)
         {

@@ -401,7 +401,7 @@ public class GamePanel : MonoBehaviour
         // and reappears with the animation after 2.5 s. The played flag is saved when the
         // animation finishes. hasSetSkill2True stops the delayed show from being scheduled on
         // every frame.
-        if (Singleton<Version>.mInstance.hadFilishComein && !isInShiYong && !LevelManger.Instance.CurIsUsePet && !DataManager.Instance.isPlaySkill2[DataManager.Instance.curPlayerI] &&DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level >= 3)
+        if (Singleton<Version>.mInstance.hadFinishComeIn && !isInShiYong && !LevelManger.Instance.CurIsUsePet && !DataManager.Instance.isPlaySkill2[DataManager.Instance.curPlayerI] &&DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level >= 3)
         {
             if (aniSkill2.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1)
             {
@@ -576,7 +576,7 @@ public class GamePanel : MonoBehaviour
         Tool.SetCoroutine(this, () =>
         {
             // With koWordDelayTime above 3.5 the KO effect never shows, while the UI stays hidden
-            // until HideKoWorld.
+            // until HideKoWord.
             if (koWordDelayTime > 3.5f) return;
             if (isInShiYong)
             {
@@ -589,7 +589,7 @@ public class GamePanel : MonoBehaviour
         }, koWordDelayTime);
     }
 
-    public void HideKoWorld()
+    public void HideKoWord()
     {
         for(int i = 0; i < effectKO.Length; i++)
         {
@@ -1229,8 +1229,8 @@ public class GamePanel : MonoBehaviour
         }
         else
         {
-            // The pet timer only runs once hadFilishComein is set.
-            if (Singleton<Version>.mInstance.hadFilishComein)
+            // The pet timer only runs once hadFinishComeIn is set.
+            if (Singleton<Version>.mInstance.hadFinishComeIn)
             {
                 petCurStayTime -= Time.deltaTime;
             }
@@ -2506,7 +2506,7 @@ public class GamePanel : MonoBehaviour
         TimeScale.SetPause(true);
         // The id is -101 minus the chapter, so chapter 0 uses -101 and chapter 3 uses -104. The
         // game stays paused while the video runs, and either callback unpauses it.
-        bool isVideoPlay = DataManager.Instance.OnVideoGiftPackgeClick(-101 - DataManager.Instance.selectChapterI, transform,() =>
+        bool isVideoPlay = DataManager.Instance.OnVideoGiftPackageClick(-101 - DataManager.Instance.selectChapterI, transform,() =>
         {
             HideAllUI(false);
             tfRevive.gameObject.SetActive(false);

@@ -63,7 +63,7 @@ public class LevelManger : MonoBehaviour
 
     void Update()
     {
-        if (GameManager.Instance.gamestate == GameState.GameRun && !isGameOver && Singleton<Version>.mInstance.hadFilishComein)
+        if (GameManager.Instance.gamestate == GameState.GameRun && !isGameOver && Singleton<Version>.mInstance.hadFinishComeIn)
         {
             curLevelUsedTm += Time.deltaTime;
         }
@@ -113,7 +113,7 @@ public class LevelManger : MonoBehaviour
         CurDodgeRate = 0;
         CurIsUsePet = isPetDead = isGameOver = isEnemyStop = false;
         TimeScale.SetPause(false);
-        Singleton<Version>.mInstance.hadFilishComein = false;
+        Singleton<Version>.mInstance.hadFinishComeIn = false;
 
         Player hero = Instantiate(Resources.Load<Player>("Battle/Player"));
         hero.HP = hero.curHp = ConfigData.Instance().roleConfigData[dm.curPlayerI][(int)dm._savePlayers[dm.curPlayerI].level].life;

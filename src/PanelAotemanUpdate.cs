@@ -331,7 +331,7 @@ public class PanelAotemanUpdate : MonoBehaviour
         // Removes the same word in both raw and localized form, so the name shows without it.
         textName.text = string.Format("{0}", ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].name.Replace("奥特曼", string.Empty).Replace(LanguageManager.instance.GetString("奥特曼"), string.Empty));
         textLevel.text = string.Format(LanguageManager.instance.GetString("等级") + ":{0}", DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level);
-        prosperity.UpdataProsperity();
+        prosperity.UpdateProsperity();
         // Fighter 1 and those above 2 use sprite 2; fighters 0 and 2 use sprite 1; index 0 is
         // never used here.
         if (DataManager.Instance.curPlayerI == 1 ||

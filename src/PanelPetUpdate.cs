@@ -400,7 +400,7 @@ public class PanelPetUpdate : MonoBehaviour
 		textName.text = string.Format("{0}", petData.name);
 		textLevel.text = LanguageManager.instance.GetString("等级") + string.Format(":{0}", DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel);
 		//更新繁荣度和立绘小星星
-		prosperity.UpdataPetProsperity(DataManager.Instance.curPetI);
+		prosperity.UpdatePetProsperity(DataManager.Instance.curPetI);
 		imgPortrait.sprite = spPortrait[DataManager.Instance.curPetI];
 		if (DataManager.Instance.curPetI == 0 || DataManager.Instance.curPetI == 1)
 		{

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The controlled fighter: health, skills, a timed state (its ComeIn end sets hadFilishComein), run input, QTE speed.
+// The controlled fighter: health, skills, a timed state (its ComeIn end sets hadFinishComeIn), run input, QTE speed.
 [RequireComponent(typeof(CharacterController))]
 public class Player : MonoBehaviour
 {
@@ -59,7 +59,7 @@ public class Player : MonoBehaviour
             stateTm -= Time.deltaTime;
             if (stateTm <= 0)
             {
-                if (stateType == PlayerStateType.ComeIn) Singleton<Version>.mInstance.hadFilishComein = true;
+                if (stateType == PlayerStateType.ComeIn) Singleton<Version>.mInstance.hadFinishComeIn = true;
                 stateType = PlayerStateType.Idle;
             }
         }

@@ -12,7 +12,7 @@ public class Prosperity : MonoBehaviour
     public bool isInLevelUp;
     int shownStars = -1;
 
-    public void UpdataProsperity()
+    public void UpdateProsperity()
     {
         DataManager dm = DataManager.Instance;
         int total = 0;
@@ -20,7 +20,7 @@ public class Prosperity : MonoBehaviour
         Show(dm._savePlayers[dm.curPlayerI].stageI, total);
     }
 
-    public void UpdataPetProsperity(int petI)
+    public void UpdatePetProsperity(int petI)
     {
         int total = 0;
         foreach (DataManager.PetProperty p in DataManager.Instance._savePets) if (p.isHave) total += (int)p.petStageI;

@@ -61,7 +61,7 @@ public class SceneManager : MonoBehaviour
                 if (e != null) { Destroy(e); lm.curLevelEnemyKillCnt++; }
             }
             lm.LevelEnemys.Clear();
-            panel.HideKoWorld();
+            panel.HideKoWord();
         }, fatalTm);
     }
 }

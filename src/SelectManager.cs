@@ -364,7 +364,7 @@ public class SelectManager : MonoBehaviour
         uiPets[DataManager.Instance.curPetI].SetBigPetShow(true, true);
     }
 
-    public void retunPet()
+    public void returnPet()
     {
         ChangeRole(false);
         SetOnlyIdle();

@@ -2,6 +2,6 @@ public class Version
 {
     public EnumUIType curUIType;
     public bool hadPassMain;
-    public bool hadFilishComein;
+    public bool hadFinishComeIn;
     public bool IsApply;
 }

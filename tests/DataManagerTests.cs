@@ -282,7 +282,7 @@ public class DataManagerTests
     {
         Boot.Start();
         int ok = 0, fail = 0;
-        Func<bool> watch = () => Dm.OnVideoGiftPackgeClick(-101, null, () => ok++, () => fail++);
+        Func<bool> watch = () => Dm.OnVideoGiftPackageClick(-101, null, () => ok++, () => fail++);
         Assert.True(watch());
         Assert.Equal((1, 0), (ok, fail));
         string[] keys = { "VipJump", "VideoPlayCD", "VideoPlayMax", "PlayOtherVideo", "NoData", "VideoJump", "UnknowData" };
@@ -294,7 +294,7 @@ public class DataManagerTests
                 Assert.False(watch());
                 Assert.Equal(string.Format(LanguageManager.instance.GetString(keys[c - 1]), 0), Dm.panelShowTips.textTips.text);
             }
-            Assert.False(Dm.OnVideoGiftPackgeClick(-101, null, () => ok++));
+            Assert.False(Dm.OnVideoGiftPackageClick(-101, null, () => ok++));
             Assert.Equal((1, 7), (ok, fail));
             Assert.True(Dm.panelShowTips.objTips.activeSelf);
 

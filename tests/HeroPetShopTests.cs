@@ -481,8 +481,8 @@ public class HeroPetShopTests
         Assert.Equal(180, Yaw(sm.uiPets[1]), 3);
         Assert.True(sm.tai.activeSelf);
 
-        // retunPet hides the pet, then it appears again on the next frame.
-        sm.retunPet();
+        // returnPet hides the pet, then it appears again on the next frame.
+        sm.returnPet();
         Assert.False(sm.uiPets[1].gameObject.activeSelf);
         PlayerLoop.Step();
         Assert.True(sm.uiPets[1].gameObject.activeSelf);
