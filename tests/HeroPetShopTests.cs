@@ -1,4 +1,4 @@
-// Issue 7: hero and pet upgrade screens, the shop entries, and the 3D preview behind them.
+// Hero and pet upgrade screens, the shop entries, and the 3D preview behind them.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
