@@ -520,7 +520,7 @@ public class GamePanel : MonoBehaviour
         {
             DataManager.Instance.SetEndTeach();
             DataManager.Instance._savePets[DataManager.Instance.curPetI < 0 ? 0 : DataManager.Instance.curPetI].petLevel = 10;
-            SceneManager.Instance.InstatiatePet();
+            SceneManager.Instance.InstantiatePet();
         }            
         if (LevelManger.Instance.CurIsUsePet)
         {

@@ -122,7 +122,7 @@ public class LevelManger : MonoBehaviour
         if (dm.curPetI >= 0 && dm._savePets[dm.curPetI].isHave)
         {
             dm.lastSelectPet = dm.curPetI;
-            sm.InstatiatePet();
+            sm.InstantiatePet();
         }
 
         GameManager.Instance.gamestate = GameState.GameRun;

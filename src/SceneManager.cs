@@ -35,7 +35,7 @@ public class SceneManager : MonoBehaviour
         return true;
     }
 
-    public void InstatiatePet()
+    public void InstantiatePet()
     {
         if (Pet.Instance != null) Destroy(Pet.Instance.gameObject);
         Pet.Instance = null;
