@@ -8,8 +8,8 @@ namespace UnityEngine
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
-        Vector3 le;
-        Quaternion lr = Quaternion.identity;
+        Vector3 localEuler;
+        Quaternion localRot = Quaternion.identity;
 
         public Vector3 localPosition { get; set; }
         public Vector3 position
@@ -17,11 +17,11 @@ namespace UnityEngine
             get => parentT == null ? localPosition : parentT.position + localPosition;
             set => localPosition = parentT == null ? value : value - parentT.position;
         }
-        public Vector3 localEulerAngles { get => le; set { le = value; lr = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get => localEuler; set { localEuler = value; localRot = Quaternion.Euler(value); } }
         public Quaternion rotation
         {
-            get => parentT == null ? lr : parentT.rotation * lr;
-            set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; le = lr.eulerAngles; }
+            get => parentT == null ? localRot : parentT.rotation * localRot;
+            set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; localEuler = localRot.eulerAngles; }
         }
         public Vector3 localScale { get; set; } = Vector3.one;
 
@@ -61,7 +61,7 @@ namespace UnityEngine
 
         internal void CopyFrom(Transform t)
         {
-            localPosition = t.localPosition; le = t.le; lr = t.lr; localScale = t.localScale;
+            localPosition = t.localPosition; localEuler = t.localEuler; localRot = t.localRot; localScale = t.localScale;
             if (this is RectTransform r && t is RectTransform o) r.sizeDelta = o.sizeDelta;
         }
     }
