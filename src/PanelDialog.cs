@@ -21,13 +21,13 @@ public class PanelDialog : MonoBehaviour
 
     public void Init(int chapterI, DialogPath dialogPath)
     {
-        StroyDialog dialog = StoryDialogMgr.self.beShowDialog(chapterI, dialogPath);
+        StoryDialog dialog = StoryDialogMgr.self.beShowDialog(chapterI, dialogPath);
         if (dialog == null) return;
         dialog.beShow = true;
         StartCoroutine(Play(dialog));
     }
 
-    IEnumerator Play(StroyDialog dialog)
+    IEnumerator Play(StoryDialog dialog)
     {
         objDialog.SetActive(true);
         foreach (DialogDetails d in dialog.dialogList)

@@ -15,7 +15,7 @@ public class DialogDetails
 /// One dialog per chapter and position. beShow marks it as shown in this run and is not saved.
 /// </summary>
 [Serializable]
-public class StroyDialog
+public class StoryDialog
 {
     public int chapterI;
     /// <summary> 剧情所处位置 </summary>
@@ -28,7 +28,7 @@ public class StoryDialogMgr : MonoBehaviour
 {
     public static StoryDialogMgr self;
 
-    public StroyDialog[] storyDialog;
+    public StoryDialog[] storyDialog;
 
     /// <summary> 通关后剧情不再弹出 </summary>
     public static int[] beShowDialogFlag;
@@ -47,7 +47,7 @@ public class StoryDialogMgr : MonoBehaviour
     /// Returns the first entry matching the chapter and path that is neither saved as done nor
     /// shown this run. Returns null when none matches.
     /// </summary>
-    public StroyDialog beShowDialog(int chapterI, DialogPath dialogPath)
+    public StoryDialog beShowDialog(int chapterI, DialogPath dialogPath)
     {
         for (int i = 0; i < storyDialog.Length; i++)
         {

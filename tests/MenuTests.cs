@@ -511,7 +511,7 @@ public class MenuTests
     {
         Boot.Start();
         StoryDialogMgr mgr = StoryDialogMgr.self;
-        StroyDialog first = mgr.beShowDialog(2, DialogPath.Path_BossAppear);
+        StoryDialog first = mgr.beShowDialog(2, DialogPath.Path_BossAppear);
         Assert.Same(mgr.storyDialog[0], first);
         Assert.Null(mgr.beShowDialog(2, DialogPath.Path_ChapterEnd));
         first.beShow = true;
