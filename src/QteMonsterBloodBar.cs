@@ -205,14 +205,16 @@ public class QteMonsterBloodBar : MonoBehaviour {
                 barFullHp = lastBarHp;
             }
 
-            if (gameObject.activeInHierarchy) {
-                StartCoroutine(SlowAddBlood(((monsterHp - hurt - firstBarHp) % 1000) == 0 ? 1 : (monsterHp - hurt - firstBarHp) % 1000 / barFullHp));
+            float end = (monsterHp - hurt - firstBarHp) % 1000 / barFullHp;
+            if (((monsterHp - hurt - firstBarHp) % 1000) == 0) {
+                end = 1;
             }
 
-            imgMiddle.fillAmount = (monsterHp - hurt - firstBarHp) % 1000 / barFullHp;
-            if (((monsterHp - hurt - firstBarHp) % 1000) == 0) {
-                imgMiddle.fillAmount = 1;
+            if (gameObject.activeInHierarchy) {
+                StartCoroutine(SlowAddBlood(end));
             }
+
+            imgMiddle.fillAmount = end;
         }
 
         DisplayBar();
