@@ -219,7 +219,7 @@ public class PanelTanChu : MonoBehaviour {
                 Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelShop);
                 PanelShop panelShop = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelShop).GetComponent<PanelShop>();
                 panelShop.OnClickMenu(buyKind == 2 ? 0 : 1);
-                Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelShop).GetComponent<PanelShop>().SetTime(true);
+                panelShop.SetTime(true);
             }
             else {
                 Payment.Instance.StartBuyItem(ItemId, (PayResult payResult, int num, int payType) => {
